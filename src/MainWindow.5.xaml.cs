@@ -1,0 +1,443 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Shapes;
+using System.Windows.Threading;
+using System.Runtime.InteropServices;
+using System.Windows.Automation;
+using System.Windows.Interop;
+
+namespace RenneRen
+{
+    public partial class MainWindow : Window
+    {
+        private sealed partial class bk
+        {
+            internal void qx()
+            {
+                string background;
+                // SPEAKER and any stage not listed get the speaker text.
+                switch (stage)
+                {
+                    case "455 kHz IF":
+                        background = "Input: nominal 455 kHz IF from MIXER\nOutput: amplified, band-limited 455 kHz IF to detector";
+                        break;
+                    case "AM DETECTOR":
+                        background = "Input: amplitude-modulated 455 kHz IF\nOutput: recovered baseband audio envelope";
+                        break;
+                    case "AUDIO AMPLIFIER":
+                        background = "Input: low-level baseband audio\nOutput: speaker-drive audio signal";
+                        break;
+                    default:
+                        background = "Input: amplified audio signal\nOutput: acoustic energy from 8 Ω speaker";
+                        break;
+                }
+
+                var text = background;
+                // This ternary uses the same stage mapping as the switch above, so the two must be
+                // kept in step.
+                status.Text = text +
+                    "\n\nWorkbench demonstration: " + (stage == "455 kHz IF" ? (qw.ifConnected ? "IF connection present" : "IF input not connected") : stage == "AM DETECTOR" ? (qw.detectorConnected ? "Detector connection present" : "Detector input not connected") : stage == "AUDIO AMPLIFIER" ? (qw.audioConnected ? "Audio connection present" : "Audio input not connected") : (qw.speakerConnected ? "Speaker connection present" : "Speaker input not connected")) +
+                    "\n\nValues are educational signal-flow indications, not measured voltages, gain or real circuit simulation.";
+            }
+
+            internal void qy(object _, RoutedEventArgs __)
+            {
+                qx();
+            }
+            internal void qz(object _, RoutedEventArgs __)
+            {
+                window.Close();
+            }
+        }
+        private sealed class bl
+        {
+            public MainWindow ra;
+            public StackPanel root;
+            public Window window;
+            public string current;
+            public double? timebaseReferenceHz;
+            public Polyline trace;
+            public TextBlock label;
+            public Slider cycles;
+            public Slider mod;
+            public TextBlock heading;
+            public Polyline outTrace;
+            public System.Windows.Threading.DispatcherTimer refreshTimer;
+            internal void rb(object _, RoutedEventArgs __)
+            {
+                ra.scopeHelpEnabled = true;
+            }
+            internal void rc(object _, RoutedEventArgs __)
+            {
+                // Every tracked popup is closed at once, not only the one under the mouse.
+                ra.scopeHelpEnabled = false;
+                foreach (var popup in ra.scopeHelpPopups)
+                    popup.IsOpen = false;
+            }
+            internal void rd(object _, MouseButtonEventArgs e)
+            {
+                // Dragging from oscilloscope controls or buttons must not move the window.
+                for (DependencyObject? node = e.OriginalSource as DependencyObject; node != null; node = VisualTreeHelper.GetParent(node))
+                {
+                    // Thumb and ButtonBase cover slider thumbs as well as buttons.
+                    if (node is Slider || node is System.Windows.Controls.Primitives.Thumb || node is System.Windows.Controls.Primitives.ButtonBase)
+                        return;
+                    // The walk stops at the scope root so ancestors outside the scope are never
+                    // tested.
+                    if (ReferenceEquals(node, root)) break;
+                }
+                // DragMove throws InvalidOperationException when the left button is no longer
+                // down, and that case is ignored.
+                try { window.DragMove(); e.Handled = true; } catch (System.InvalidOperationException) { }
+            }
+            internal void re(string probe)
+            {
+                // Only a change of probe resets the timebase and clears the trace. Refreshes on
+                // the same probe keep the latched reference.
+                if (current != probe)
+                {
+                    current = probe;
+                    timebaseReferenceHz = null;
+                    trace.Points.Clear();
+                    label.Text = $"Measuring {probe}...";
+                }
+                // ANTENNA INPUT reads the tuner, and the six-character "INPUT:" prefix is stripped
+                // so the stage name matches the switches below.
+                string sim = probe == "ANTENNA INPUT" ? "RF TUNER"
+                    : probe.StartsWith("INPUT:", StringComparison.Ordinal) ? probe.Substring(6)
+                    : probe;
+                bool ant = ra.antennaFrequencyMHz.HasValue;
+                bool wired = sim switch
+                {
+                    "ANTENNA" => ant,
+                    "LOCAL OSCILLATOR" => true,
+                    "RF TUNER" => ant && ra.linkIsConnected,
+                    "RF AMPLIFIER" => ant && ra.linkIsConnected && ra.amplifierConnected,
+                    "MIXER" => ra.mixerRfConnected && ra.mixerLoConnected && ra.amplifierConnected && ra.linkIsConnected && ant,
+                    "455 kHz IF" => ra.ifConnected,
+                    "AM DETECTOR" => ra.detectorConnected,
+                    "AUDIO AMPLIFIER" => ra.audioConnected,
+                    "SPEAKER" => ra.speakerConnected,
+                    _ => false,
+                };
+                // A missing antenna frequency falls back to 0.75 MHz. lam is the tuner response
+                // and equals 1 when hz matches scopeTunerResonanceMHz. At twice the resonance,
+                // 12·(2 − 0.5) = 18 and lam = 1/√325 ≈ 0.055, so prf drops from 750 µV to about 42
+                // µV.
+                double hz = (ra.antennaFrequencyMHz ?? .75) * 1e6,
+                    lrc = hz / 1e6 / ra.scopeTunerResonanceMHz,
+                    lam = 1d / Math.Sqrt(1.0 + Math.Pow(12.0 * (lrc - 1d / lrc), 2.0)),
+                    prf = 750e-6 * lam,
+                    inPeak = sim switch { "ANTENNA" => 1e-3, "RF TUNER" => 1e-3, "RF AMPLIFIER" => prf, "MIXER" => prf * 5d, "LOCAL OSCILLATOR" => 0d, "455 kHz IF" => 5e-4, "AM DETECTOR" => 3e-3, "AUDIO AMPLIFIER" => 7e-4, "SPEAKER" => 8e-3, _ => 0d, },
+                    outPeak = sim switch { "ANTENNA" => 1e-3, "RF TUNER" => prf, "RF AMPLIFIER" => prf * 5d, "MIXER" => prf * 5d * .316, "LOCAL OSCILLATOR" => 1e-3, "455 kHz IF" => 3e-3, "AM DETECTOR" => 7e-4, "AUDIO AMPLIFIER" => 8e-3, "SPEAKER" => 8e-3, _ => 0d, };
+                // An unwired stage draws flat traces on both channels, and the gain readout shows
+                // N/A.
+                if (!wired) { inPeak = 0; outPeak = 0; }
+                // The absolute value makes the difference frequency independent of whether the LO
+                // is above or below hz.
+                double lo = ra.LoFrequencyHz, diffHz = Math.Abs(lo - hz),
+                    inHz = sim switch { "455 kHz IF" or "AM DETECTOR" => 455e3, "AUDIO AMPLIFIER" or "SPEAKER" => 1000d, _ => hz },
+                    outHz = sim switch { "MIXER" => diffHz, "455 kHz IF" => 455e3, "AM DETECTOR" or "AUDIO AMPLIFIER" or "SPEAKER" => 1e3, _ => hz };
+                // The timebase is fixed by the first reading after a probe change, so retuning
+                // does not rescale the span. For example, 5 cycles at 455 kHz gives a span of
+                // about 10.99 µs.
+                if (!timebaseReferenceHz.HasValue) timebaseReferenceHz = inHz;
+                double span = cycles.Value / timebaseReferenceHz.Value, depth = mod.Value / 100d;
+                heading.Text = sim + " — IN / OUT" + (wired ? "" : "  • NO SIGNAL");
+                trace.Points.Clear(); outTrace.Points.Clear();
+                for (int i = 0; i <= 420; i++)
+                {
+                    double time = span * i / 420d,
+                        env = (1d + depth * Math.Sin(2 * Math.PI * 1e3 * time)) / (1d + depth),
+                        cin = Math.Sin(2 * Math.PI * inHz * time) * (inHz == 1e3 ? 1d : env),
+                        cout = Math.Sin(2 * Math.PI * outHz * time) * (outHz == 1e3 ? 1d : env);
+                    // The scale is 48 px per 5 mV around a fixed centre line: y = 65 for CH1 and y
+                    // = 195 for CH2. An 8 mV peak swings ±76.8 px.
+                    trace.Points.Add(new Point(i, 65 - 48 * inPeak / 5e-3 * cin));
+                    outTrace.Points.Add(new Point(i, 195 - 48 * outPeak / 5e-3 * cout));
+                }
+                // The AM DETECTOR shows 0.7 mV / 3 mV ≈ 0.23×. A zero input peak prints N/A
+                // instead of dividing.
+                string gain = inPeak > 0 ? $"{outPeak / inPeak:0.##}×" : "N/A";
+                label.Text = $"CH1 INPUT    {inHz / 1e3:0.###} kHz  |  {inPeak * 1e3:0.###} mV peak\n"
+                    + $"CH2 OUTPUT   {outHz / 1e3:0.###} kHz  |  {outPeak * 1e3:0.###} mV peak\n"
+                    + $"Gain/attenuation: {gain}   AM: {depth:P0}\n"
+                    + $"Span: {span * 1e6:0.###} µs   Reference: ±5 mV / trace"
+                    + (sim == "MIXER" ? $"\nLO: {lo / 1e3:0.###} kHz  |  sum: {(lo + hz) / 1e3:0.###} kHz  |  difference: {diffHz / 1e3:0.###} kHz" : "");
+            }
+
+            internal void rg()
+            {
+                // current must not be null. An empty string means no probe has been measured yet,
+                // so nothing is redrawn.
+                if (current.Length > 0)
+                    re(current);
+            }
+            internal void rh(object _, RoutedPropertyChangedEventArgs<double> __)
+            {
+                if (current.Length > 0)
+                    re(current);
+            }
+            internal void ri(object _, RoutedPropertyChangedEventArgs<double> __)
+            {
+                if (current.Length > 0)
+                    re(current);
+            }
+            /// <summary>
+            /// Clearing these references stops the main window from updating a scope window that
+            /// has been closed.
+            /// </summary>
+            internal void rj(object? _, EventArgs __)
+            {
+                ra.probeScopeWindow = null;
+                ra.probeScopeUpdate = null;
+                ra.probeScopeRefresh = null;
+            }
+            internal void rk(object? _, EventArgs __)
+            {
+                ra.RefreshScopeSignal();
+            }
+            internal void rl(object? _, EventArgs __)
+            {
+                refreshTimer.Stop();
+            }
+        }
+        private sealed class bm
+        {
+            public Module module;
+            public MainWindow rm;
+            internal void rn(object _, MouseEventArgs __)
+            {
+                rm.InstructorText.Text = module.Function;
+                if (rm.AutoSpeak.IsChecked == true)
+                {
+                    // Earlier speech is stopped first so that hovering over several modules does
+                    // not overlap voices.
+                    SpeechController.StopAll();
+                    rm.Speak(module.Function);
+                }
+            }
+            internal void ro(object o, RoutedEventArgs _)
+            {
+                // Each module can be on the bench at most once.
+                if (!rm.HasBoardOnBench(module))
+                    rm.AddBoard(module, null);
+            }
+        }
+        private sealed class bn
+        {
+            public Button button;
+            public bm rp;
+            internal void rq(object _, MouseButtonEventArgs e)
+            {
+                rp.rm.pendingToolboxButton = button;
+                rp.rm.toolboxDragStart = e.GetPosition(button);
+                rp.rm.Select(rp.module);
+            }
+
+            internal void rr(object _, MouseEventArgs e)
+            {
+                // The drag starts only from the button that received the press and only while the
+                // left button stays down.
+                if (!ReferenceEquals(rp.rm.pendingToolboxButton, button) || e.LeftButton != MouseButtonState.Pressed) return;
+                Point d = e.GetPosition(button);
+                if (Math.Abs(d.X - rp.rm.toolboxDragStart.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(d.Y - rp.rm.toolboxDragStart.Y) < SystemParameters.MinimumVerticalDragDistance) return;
+                // Clearing the pending button first allows just one drag per press.
+                rp.rm.pendingToolboxButton = null;
+                // The drop target has to accept the same "RenneRen.Module" format string.
+                DragDrop.DoDragDrop(button, new DataObject("RenneRen.Module", rp.module), DragDropEffects.Copy);
+            }
+
+        }
+        private sealed class bt
+        {
+            public DispatcherTimer closeDelay;
+            public FrameworkElement target;
+            public Popup popup;
+            public MainWindow sq;
+            internal void sr(object? _, EventArgs __)
+            {
+                closeDelay.Stop();
+                // The popup stays open while the mouse is over either the target or the popup
+                // itself, so the mouse can move into the popup.
+                if (!target.IsMouseOver && popup.Child?.IsMouseOver != true) popup.IsOpen = false;
+            }
+
+            internal void ss()
+            {
+                // Stopping before starting restarts the full close delay on each leave.
+                closeDelay.Stop();
+                closeDelay.Start();
+            }
+            internal void st(object _, MouseEventArgs __)
+            {
+                closeDelay.Stop();
+                // Hover help opens only while help is enabled, but a pending close is cancelled
+                // either way.
+                if (sq.scopeHelpEnabled) popup.IsOpen = true;
+            }
+            internal void su(object _, MouseEventArgs __)
+            {
+                ss();
+            }
+            internal void sv(object? _, MouseEventArgs __)
+            {
+                closeDelay.Stop();
+            }
+            internal void sw(object _, MouseEventArgs __)
+            {
+                ss();
+            }
+            internal void sx(object _, RoutedEventArgs __)
+            {
+                closeDelay.Stop();
+                popup.IsOpen = false;
+                // A popup that has been unloaded is dropped from the list, so disabling help does
+                // not touch it.
+                sq.scopeHelpPopups.Remove(popup);
+            }
+        }
+        private sealed class bu
+        {
+            public DispatcherTimer delay;
+            public FrameworkElement target;
+            public Popup popup;
+            public TextBlock freqLabel;
+            public MainWindow sy;
+            internal void sz(object? _, EventArgs __)
+            {
+                delay.Stop();
+                if (!target.IsMouseOver && popup.Child?.IsMouseOver != true) popup.IsOpen = false;
+            }
+
+            internal void ta()
+            {
+                delay.Stop();
+                delay.Start();
+            }
+            internal void tb(object _, MouseEventArgs __)
+            {
+                delay.Stop();
+                // The frequency text is rebuilt on each hover so it shows the currently saved
+                // antenna frequency.
+                freqLabel.Text = sy.antennaFrequencyMHz is double hz ? $"STUDENT-SELECTED FREQUENCY: {hz:0.######} MHz" : "NO ANTENNA FREQUENCY SAVED";
+                if (sy.scopeHelpEnabled) popup.IsOpen = true;
+            }
+            internal void tc(object _, MouseEventArgs __)
+            {
+                ta();
+            }
+            internal void td(object? _, MouseEventArgs __)
+            {
+                delay.Stop();
+            }
+            internal void te(object _, MouseEventArgs __)
+            {
+                ta();
+            }
+            internal void tf(object _, RoutedEventArgs __)
+            {
+                delay.Stop();
+                popup.IsOpen = false;
+                sy.scopeHelpPopups.Remove(popup);
+            }
+        }
+        private sealed class bv
+        {
+            public string stage;
+            public MainWindow tg;
+            public DispatcherTimer delay;
+            public FrameworkElement target;
+            public Popup popup;
+            public TextBlock status;
+            internal bool th()
+            {
+                // MIXER checks only its RF input here. Stages not listed, including ANTENNA and RF
+                // TUNER, fall back to the link state.
+                switch (stage)
+                {
+                    case "RF AMPLIFIER":
+                        return tg.amplifierConnected;
+                    case "MIXER":
+                        return tg.mixerRfConnected;
+                    case "455 kHz IF":
+                        return tg.ifConnected;
+                    case "AM DETECTOR":
+                        return tg.detectorConnected;
+                    case "AUDIO AMPLIFIER":
+                        return tg.audioConnected;
+                    case "SPEAKER":
+                        return tg.speakerConnected;
+                    default:
+                        return tg.linkIsConnected;
+                }
+            }
+            internal void ti(object? _, EventArgs __)
+            {
+                delay.Stop();
+                if (!target.IsMouseOver && popup.Child?.IsMouseOver != true) popup.IsOpen = false;
+            }
+
+            internal void tj()
+            {
+                delay.Stop();
+                delay.Start();
+            }
+            internal void tk(object _, MouseEventArgs __)
+            {
+                delay.Stop();
+                // The status is re-evaluated on each hover, so it follows wiring changes made
+                // while the popup was closed.
+                status.Text = th() ? "CONNECTED — incoming waveform is an illustrative estimate, not a measurement." : "DISCONNECTED — no actual input signal. The trace below is an illustrative reference only.";
+                if (tg.scopeHelpEnabled) popup.IsOpen = true;
+            }
+            internal void tl(object _, MouseEventArgs __)
+            {
+                tj();
+            }
+            internal void tm(object? _, MouseEventArgs __)
+            {
+                delay.Stop();
+            }
+            internal void tn(object _, MouseEventArgs __)
+            {
+                tj();
+            }
+            internal void to(object _, RoutedEventArgs __)
+            {
+                delay.Stop();
+                popup.IsOpen = false;
+                tg.scopeHelpPopups.Remove(popup);
+            }
+        }
+        private struct aw
+        {
+            public Canvas c;
+            public SolidColorBrush ink;
+        }
+        private struct az
+        {
+            public Canvas c;
+        }
+        private struct bg
+        {
+            public Canvas c;
+        }
+        private struct bh
+        {
+            public Canvas canvas;
+        }
+        private struct bi
+        {
+            public SolidColorBrush ink;
+            public Canvas c;
+        }
+    }
+}

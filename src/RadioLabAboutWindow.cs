@@ -1,0 +1,9 @@
+using System.Windows;using System.Windows.Controls;
+namespace RenneRen;
+/// <summary>
+/// This follows the same layout rule as Help. The exit button is docked to the bottom and added
+/// first, so the scroll viewer, added last, fills the rest and the text scrolls while the button
+/// stays visible. The 620 by 490 minimum from Style still applies.
+/// </summary>
+public sealed class RadioLabAboutWindow:Window
+{public RadioLabAboutWindow(){RadioLabBrand.Style(this,"MELDANIX RadioLab — ABOUT | MELDANIX Software Works",750,650);DockPanel root=new(){Margin=new Thickness(28)};Content=root;Button exit=RadioLabBrand.Button("EXIT ABOUT",(_,_)=>Close());exit.HorizontalAlignment=HorizontalAlignment.Center;DockPanel.SetDock(exit,Dock.Bottom);root.Children.Add(exit);ScrollViewer scroll=new(){VerticalScrollBarVisibility=ScrollBarVisibility.Auto};root.Children.Add(scroll);StackPanel panel=new(){Margin=new Thickness(8)};scroll.Content=panel;panel.Children.Add(RadioLabBrand.Logo(360));panel.Children.Add(RadioLabBrand.Text("MELDANIX RadioLab",27,true));panel.Children.Add(RadioLabBrand.Text("Learn Radio by Building It!",18,true));panel.Children.Add(RadioLabBrand.Text("An interactive educational AM superheterodyne radio construction laboratory for Windows."));panel.Children.Add(RadioLabBrand.Text("Build a complete receiver from antenna to speaker, inspect authentic components, explore circuits and signal processing, and listen to a fictional AM broadcast after successful assembly."));panel.Children.Add(RadioLabBrand.Text("MELDANIX SOFTWARE WORKS",19,true));panel.Children.Add(RadioLabBrand.Text("Built with C# / .NET 8 / WPF for Windows.\nEducational simulation — no physical radio hardware required.",14));panel.Children.Add(new Separator{Margin=new Thickness(0,12,0,10)});panel.Children.Add(RadioLabBrand.Text("Software by Sam Rivers — N0CALL",16,true));}}
