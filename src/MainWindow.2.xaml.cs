@@ -107,22 +107,22 @@ public partial class MainWindow : Window
         else if (m.Name == "455 kHz IF")
         {
             c.Children.Clear();
-            c.Children.Add(CreateIfComponents());
+            c.Children.Add(CreateRemainingSchematic("455 kHz IF"));
         }
         else if (m.Name == "AM DETECTOR")
         {
             c.Children.Clear();
-            c.Children.Add(CreateDetectorComponents());
+            c.Children.Add(CreateRemainingSchematic("AM DETECTOR"));
         }
         else if (m.Name == "AUDIO AMPLIFIER")
         {
             c.Children.Clear();
-            c.Children.Add(CreateAudioComponents());
+            c.Children.Add(CreateRemainingSchematic("AUDIO AMPLIFIER"));
         }
         else if (m.Name == "SPEAKER")
         {
             c.Children.Clear();
-            c.Children.Add(CreateSpeakerComponents());
+            c.Children.Add(CreateRemainingSchematic("SPEAKER"));
         }
         else
         {
@@ -351,6 +351,7 @@ public partial class MainWindow : Window
         foreach (var wave in amplifierWaves) Canvas.SetZIndex(wave, 101);
         Canvas.SetZIndex(mixerRfWave, 101);
         Canvas.SetZIndex(mixerLoWave, 101);
+        foreach (var wave in new[] { ifWave, detectorWave, audioWave, speakerWave }) Canvas.SetZIndex(wave, 101);
         UpdateRfConnection();
     }
 }

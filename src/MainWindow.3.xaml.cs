@@ -28,7 +28,7 @@ public partial class MainWindow
         panel.Children.Add(new TextBlock { Text = "LOCAL OSCILLATOR — TEST I/P–O/P", FontSize = 17, FontWeight = FontWeights.Bold });
         var result = new TextBlock { Margin = new Thickness(0, 18, 0, 12), FontSize = 14, TextWrapping = TextWrapping.Wrap };
         panel.Children.Add(result);
-        void Measure() => result.Text = "I/P–O/P TEST RESULT: FAIL\n(no LO input or LO output was measured)";
+        void Measure() => UpdateLocalOscillatorReadout(result);
         var measure = new Button { Content = "MEASURE I/P–O/P", Padding = new Thickness(8), HorizontalAlignment = HorizontalAlignment.Left };
         measure.Click += (_, _) => Measure();
         panel.Children.Add(measure);
@@ -406,6 +406,7 @@ public partial class MainWindow
             "455 kHz IF" => "Q1                         1                 2N3904 NPN transistor\nT1                          1                 455 kHz tuned IF transformer (select/test)\nC1                         1                 100 pF NP0 coupling capacitor\nR1                         1                 47 kΩ bias resistor\nR2                         1                 10 kΩ bias resistor\nRE                         1                 1 kΩ emitter resistor\nVCC                       1                 12 V regulated supply\n",
             "AM DETECTOR" => "D1                         1                 1N60 germanium diode (candidate)\nR1                         1                 47 kΩ detector load\nC1                         1                 4.7 nF filter capacitor\nC2                         1                 1 µF audio coupling capacitor\n",
             "AUDIO AMPLIFIER" => "U1                         1                 LM386 audio amplifier IC\nC1                         1                 1 µF input coupling capacitor\nC2                         1                 100 nF supply bypass capacitor\nC3                         1                 220 µF output coupling capacitor\nC4                         1                 10 µF supply bypass capacitor\nR1                         1                 10 Ω output Zobel resistor\nC5                         1                 47 nF Zobel capacitor\nVCC                       1                 9 V regulated supply\n",
+            "RF TUNER" => "C2                         1                 5 pF NP0 input coupling capacitor\nL1                          1                 250 µH RF inductor (measure inductance)\nC1                         1                 20–365 pF variable tuning capacitor (air-spaced)\nC3                         1                 5 pF NP0 output coupling capacitor\nRLOAD                  1                 1 MΩ scope input (measurement load)\nTP-IN / TP-OUT      2                 test points\nGND                       1                 common ground / shield\n",
             _ => "J1                          1                 2-wire speaker connector\nLS1                        1                 8 Ω speaker, 0.5 W minimum\n",
         };
         var notes = stage switch
@@ -413,6 +414,7 @@ public partial class MainWindow
             "455 kHz IF" => "BUILD NOTES\nT1 must be a genuine 455 kHz tuned IF transformer. Winding, tap, turns, Q and impedance depend on the chosen part; do not substitute an unspecified toroid. Bias, tuning and loading require bench validation.",
             "AM DETECTOR" => "BUILD NOTES\nThe diode rectifies the AM envelope; R1/C1 set the envelope discharge. Check modulation bandwidth, polarity and load. Actual output depends on incoming IF amplitude and detector impedance.",
             "AUDIO AMPLIFIER" => "BUILD NOTES\nLM386 requires correct pin wiring, grounding and decoupling per manufacturer datasheet. Observe electrolytic polarity. Confirm gain, stability and speaker drive on the bench.",
+            "RF TUNER" => "BUILD NOTES\nL1 and C1 form the parallel tank, f₀ = 1 / (2π√(L1·C1)). With 250 µH, about 35–365 pF covers roughly 0.53–1.7 MHz before stray capacitance. The 5 pF couplings keep the tank lightly loaded; coil Q, strays and loading require bench validation. Keep RF leads short and shield the tank.",
             _ => "BUILD NOTES\nSelect a speaker whose impedance and power rating suit the amplifier. Connect the return correctly. Avoid sustained DC or excessive power at the speaker terminals.",
         };
         var window = new Window

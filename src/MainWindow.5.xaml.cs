@@ -417,27 +417,27 @@ namespace RenneRen
                 tg.scopeHelpPopups.Remove(popup);
             }
         }
-        private struct aw
+        private struct AntennaControls
         {
-            public Canvas c;
+            public Canvas Workbench;
             public SolidColorBrush ink;
         }
-        private struct az
+        private struct CircuitControls
         {
-            public Canvas c;
+            public Canvas Canvas;
         }
-        private struct bg
+        private struct AudioNodeControls
         {
-            public Canvas c;
+            public Canvas Workbench;
         }
-        private struct bh
+        private struct DiodeDesignControls
         {
             public Canvas canvas;
         }
-        private struct bi
+        private struct ReceiverIndividualControls
         {
             public SolidColorBrush ink;
-            public Canvas c;
+            public Canvas Workbench;
         }
     }
 }

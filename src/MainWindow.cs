@@ -174,7 +174,7 @@ namespace RenneRen
                 // rather than the value at creation.
                 freq.Text=$"Carrier ≈ {NominalFrequencyKhz:0}  kHz\n"+
                           $"This stage amplifies {NominalFrequencyKhz:0} kHz only; all other frequencies remain unwanted.";
-                popup.IsOpen = true;
+                if (scopeHelpEnabled) popup.IsOpen = true;
             };
             target.MouseLeave+=(_,_)=>
             {
@@ -251,7 +251,7 @@ namespace RenneRen
             timer.Tick+=(_,_)=>{timer.Stop();popup.IsOpen=false;};
 
             scopeHelpPopups.Add(popup);
-            target.MouseEnter +=(_, _) => { timer.Stop(); popup.IsOpen = true; };
+            target.MouseEnter +=(_, _) => { timer.Stop(); if (scopeHelpEnabled) popup.IsOpen = true; };
             target.MouseLeave +=(_, _) => timer.Start();
             popup.Child.MouseEnter += (_, _) => { timer.Stop(); popup.IsOpen = true; };
             popup.Child.MouseLeave += (_, _) => timer.Start();
@@ -331,7 +331,7 @@ namespace RenneRen
             timer.Tick+=(_,_)=>{timer.Stop();popup.IsOpen=false;};
 
             scopeHelpPopups.Add(popup);
-            target.MouseEnter += (_, _) => { timer.Stop(); popup.IsOpen = true; };
+            target.MouseEnter += (_, _) => { timer.Stop(); if (scopeHelpEnabled) popup.IsOpen = true; };
             target.MouseLeave += (_, _) => timer.Start();
             popup.Child.MouseEnter += (_, _) => { timer.Stop(); popup.IsOpen = true; };
             popup.Child.MouseLeave += (_, _) => timer.Start();
