@@ -126,7 +126,6 @@ public partial class MainWindow
         if (Ends(audioSource, audioTarget)) { audioConnected = false; audioSource = audioTarget = null; audioWave.Visibility = Visibility.Collapsed; }
         if (Ends(speakerSource, speakerTarget)) { speakerConnected = false; speakerSource = speakerTarget = null; speakerWave.Visibility = Visibility.Collapsed; }
         if (cableStart == board) { cableStart = null; cablePreview.Visibility = Visibility.Hidden; }
-        if (dragged == board) { board.ReleaseMouseCapture(); dragged = null; }
         SelectConnection(null);
         Workbench.Children.Remove(board);
         originalBoardSizes.Remove(board); originalBoardBorders.Remove(board); boardAngles.Remove(board);
