@@ -142,11 +142,11 @@ public sealed class AmDetectorClassroomWindow : Window
             // 55%, and 0 at 100%.
             double carrierRipple = (1 - smooth) * 7 * Math.Sin(2 * Math.PI * 30 * t);
             // Uses the same 0.82 threshold as the reading text. At 100% smoothing it takes (1 -
-            // 0.82) * 50 = 9 px off the audio amplitude.
+            // 0.82) * 50 = 9 px off the audio amplitude, which never drops below zero.
             double distortion = smooth > 0.82 ? (smooth - 0.82) * 50 : 0;
             // The gold trace is centred on y = 298 with an amplitude of depth * 30, for example
             // 19.5 px at the default 65%, before the distortion and ripple terms.
-            double envelopeOut = (depth * 30 - distortion) * Math.Sin(2 * Math.PI * fa * t); audio.Points.Add(new Point(20 + x, 298 - envelopeOut - carrierRipple));
+            double envelopeOut = Math.Max(0, depth * 30 - distortion) * Math.Sin(2 * Math.PI * fa * t); audio.Points.Add(new Point(20 + x, 298 - envelopeOut - carrierRipple));
         }
         c.Children.Add(input); c.Children.Add(rectified); c.Children.Add(audio);
     }

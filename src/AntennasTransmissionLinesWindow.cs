@@ -61,7 +61,7 @@ public sealed class AntennasTransmissionLinesWindow : Window
         search.TextChanged += (_,_) => Filter();
         // SelectionChanged also fires when the selection is cleared. The type pattern skips that
         // case, so Load only receives a real lesson.
-        index.FontSize = 14; index.Background = System.Windows.Media.Brushes.BlanchedAlmond; index.SelectionChanged += (_,_) => { if (index.SelectedItem is Lesson lesson) Load(lesson); }; index.DisplayMemberPath = nameof(Lesson.Title); left.Children.Add(index);
+        index.FontSize = 14; index.Background = System.Windows.Media.Brushes.BlanchedAlmond; index.SelectionChanged += (_,_) => { if (index.SelectedItem is Lesson lesson && lesson != current) Load(lesson); }; index.DisplayMemberPath = nameof(Lesson.Title); left.Children.Add(index);
         var right = new DockPanel(); Grid.SetColumn(right,1); content.Children.Add(right);
         var lessonHeader = new StackPanel { Margin = new Thickness(8,0,0,8) }; DockPanel.SetDock(lessonHeader, Dock.Top); right.Children.Add(lessonHeader);
         heading.FontSize = 25; heading.FontWeight = FontWeights.Bold; heading.Foreground = ink; lessonHeader.Children.Add(heading);
@@ -106,7 +106,7 @@ public sealed class AntennasTransmissionLinesWindow : Window
         // becomes null, which makes Navigate, Speak and ShowQuiz return early.
         if (keep != null && visible.Contains(keep)) index.SelectedItem = keep;
         else if (visible.Count > 0) index.SelectedIndex = 0;
-        else { current = null; heading.Text = "No matching lessons"; body.Text = "Try another search term."; question.Text = ""; choices.Children.Clear(); }
+        else { current = null; heading.Text = "No matching lessons"; body.Text = "Try another search term."; question.Text = ""; choices.Children.Clear(); symbol.Text = ""; counter.Text = ""; feedback.Text = ""; SpeechController.Stop(this); }
     }
 
     void Load(Lesson lesson)

@@ -74,7 +74,7 @@ public sealed class ElectronicsLibraryWindow : Window
         index.FontSize = 14;
         index.Background = Brushes.BlanchedAlmond;
         // Fires with a null selection when ItemsSource is replaced; the type test skips that case.
-        index.SelectionChanged += (_, _) => { if (index.SelectedItem is Lesson lesson) Load(lesson); };
+        index.SelectionChanged += (_, _) => { if (index.SelectedItem is Lesson lesson && lesson != current) Load(lesson); };
         // Each item is a Lesson record, so the list shows its Title property.
         index.DisplayMemberPath = "Title";
         // The last child of a DockPanel fills it, so the list takes all height below the search
@@ -141,11 +141,11 @@ public sealed class ElectronicsLibraryWindow : Window
         // selection.
         var chosen = current;
         index.ItemsSource = all;
-        // Re-selecting the surviving lesson fires SelectionChanged and runs Load again. Each
-        // keystroke that keeps it visible therefore stops speech and clears any open quiz.
+        // Re-selecting the surviving lesson fires SelectionChanged, which skips Load because it is
+        // still current, so narration and an open quiz carry on while the user types.
         if (chosen is not null && all.Contains(chosen)) index.SelectedItem = chosen;
         else if (all.Count > 0) index.SelectedIndex = 0;
-        else { current = null; heading.Text = "No matching lessons"; body.Text = "Try another search term."; question.Text = ""; choices.Children.Clear(); }
+        else { current = null; heading.Text = "No matching lessons"; body.Text = "Try another search term."; question.Text = ""; choices.Children.Clear(); symbol.Text = ""; counter.Text = ""; feedback.Text = ""; componentImage.Source = null; imageCaption.Text = ""; SpeechController.Stop(this); }
     }
     private void Load(Lesson lesson)
     {

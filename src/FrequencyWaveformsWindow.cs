@@ -86,7 +86,7 @@ new Lesson("Mixing and Intermediate Frequency","|fLO − fRF|","A nonlinear mixe
         search.Margin=new Thickness(0,0,0,8); search.FontSize=15; search.ToolTip="Search Chapter 3 topics"; DockPanel.SetDock(search,Dock.Top); left.Children.Add(search); search.TextChanged+=(_,_)=>Filter();
         // SelectedItem is null while the list is being refilled or cleared, so the type test keeps
         // Load from running without a lesson.
-        index.FontSize=14; index.Background=Brushes.BlanchedAlmond; index.SelectionChanged+=(_,_)=>{if(index.SelectedItem is Lesson l)Load(l);};index.DisplayMemberPath="Title"; left.Children.Add(index);
+        index.FontSize=14; index.Background=Brushes.BlanchedAlmond; index.SelectionChanged+=(_,_)=>{if(index.SelectedItem is Lesson l&&l!=current)Load(l);};index.DisplayMemberPath="Title"; left.Children.Add(index);
         var main=new DockPanel(); Grid.SetColumn(main,1); split.Children.Add(main);
         var head=new StackPanel{Margin=new Thickness(8,0,0,8)}; DockPanel.SetDock(head,Dock.Top); main.Children.Add(head);
         heading.FontSize=25;heading.FontWeight=FontWeights.Bold;heading.Foreground=ink; head.Children.Add(heading);
@@ -114,7 +114,7 @@ new Lesson("Mixing and Intermediate Frequency","|fLO − fRF|","A nonlinear mixe
     /// matches; otherwise the first match is chosen. When nothing matches, current becomes null,
     /// which disables reading, quizzes and lesson stepping until a search matches again.
     /// </summary>
-    private void Filter(){string term=search.Text.Trim();var items=Lessons.Where(l=>term.Length==0||(l.Title+" "+l.Introduction+" "+l.Principles+" "+l.RadioUse).Contains(term,StringComparison.OrdinalIgnoreCase)).ToList();var current=this.current;index.ItemsSource=items;if(current!=null&&items.Contains(current))index.SelectedItem=current;else if(items.Count>0)index.SelectedIndex=0;else{this.current=null;heading.Text="No matching lessons";body.Text="Try another search term.";question.Text="";choices.Children.Clear();}}
+    private void Filter(){string term=search.Text.Trim();var items=Lessons.Where(l=>term.Length==0||(l.Title+" "+l.Introduction+" "+l.Principles+" "+l.RadioUse).Contains(term,StringComparison.OrdinalIgnoreCase)).ToList();var current=this.current;index.ItemsSource=items;if(current!=null&&items.Contains(current))index.SelectedItem=current;else if(items.Count>0)index.SelectedIndex=0;else{this.current=null;heading.Text="No matching lessons";body.Text="Try another search term.";question.Text="";choices.Children.Clear();symbol.Text="";counter.Text="";feedback.Text="";SpeechController.Stop(this);}}
     /// <summary>
     /// Any speech in progress is stopped so it never continues over a different lesson. The lesson
     /// number comes from the full Lessons array rather than the filtered list, so it stays the same

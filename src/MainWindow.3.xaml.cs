@@ -118,7 +118,7 @@ public partial class MainWindow
         canvas.Children.Add(Wire(353, 252, 469, 252));
         canvas.Children.Add(Label("C4 10 pF", 448, 109));
         Capacitor(492, 148);
-        canvas.Children.Add(Wire(469, 148, 492, 148));
+        canvas.Children.Add(Wire(469, 142, 492, 142));
         canvas.Children.Add(Wire(492, 154, 538, 154));
         canvas.Children.Add(Label("LO OUT", 500, 133));
         canvas.Children.Add(Label("TP-GND", 55, 281));

@@ -46,7 +46,7 @@ public partial class MainWindow : Window
         T("RF AMPLIFIER — 12 V COMMON-EMITTER PROTOTYPE",38,10,17);
         T("MW BAND · PROPOSED CONSTRUCTION CIRCUIT · NOT RF-VALIDATED",38,36,11);
         T("RF IN",9,132,12);
-        L(54,146,95,146);
+        L(54,146,103,146);
         Cap(103,146,"C1 1 nF");
         L(108,146,188,146);
         L(188,146,236,146);
@@ -60,13 +60,13 @@ public partial class MainWindow : Window
         T("Q1",255,129,11);T("2N3904",292,143,11);
         L(276,118,276,97);Res(276,59,"R3 2.2 kΩ");
         L(276,59,276,49);L(276,49,400,49);
-        T("+12 V DC",407,41,12);T("C4 100 nF",407,67,11);
-        L(400,49,400,84);
-        Cap(400,96,"");
-        L(400,108,400,228);Gnd(400,228);
+        T("+12 V DC",407,41,12);T("C4 100 nF",412,156,11);
+        L(400,49,400,160);
+        L(395,160,405,160);L(395,165,405,165);
+        L(400,165,400,228);Gnd(400,228);
         L(276,177,276,191);Res(276,191,"R4 470 Ω");
         L(276,228,276,234);Gnd(276,234);
-        L(276,97,343,97);Cap(352,97,"C2 1 nF");
+        L(276,97,352,97);Cap(352,97,"C2 1 nF");
         L(357,97,504,97);
         T("RF OUT",504,82,12);
         L(188,146,188,91);Res(188,54,"R1 100 kΩ");
@@ -83,7 +83,7 @@ public partial class MainWindow : Window
         void Res(double x,double y,string label){
             drawing.Children.Add(new Polyline
             {
-                Points=new PointCollection(new[]{new Point(x,y-5),new Point(x+7,y-1),new Point(x-7,y+3),new Point(x,y+7)}),
+                Points=new PointCollection(new[]{new Point(x,y),new Point(x+7,y+4),new Point(x-7,y+10),new Point(x+7,y+16),new Point(x-7,y+22),new Point(x+7,y+28),new Point(x-7,y+34),new Point(x,y+38)}),
                 Stroke=Brushes.Black,StrokeThickness=2,Fill=Brushes.WhiteSmoke
             });
             T(label,x+17,y-6,10);

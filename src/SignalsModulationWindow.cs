@@ -200,7 +200,7 @@ public sealed class SignalsModulationWindow : Window
         index.FontSize = 14;
         index.Background = Brushes.BlanchedAlmond;
         // The type test skips the null selection that occurs when ItemsSource is replaced.
-        index.SelectionChanged += (_, _) => { if (index.SelectedItem is Lesson x) Load(x); };
+        index.SelectionChanged += (_, _) => { if (index.SelectedItem is Lesson x && x != current) Load(x); };
         index.DisplayMemberPath = nameof(Lesson.Title);
         left.Children.Add(index);
 
@@ -266,7 +266,8 @@ public sealed class SignalsModulationWindow : Window
         // Replacing ItemsSource resets the list's selection. The previous lesson is captured first
         // so it can be reselected below when it still matches the search.
         index.ItemsSource = items;
-        // Reselecting the same lesson raises SelectionChanged again, which reruns Load for it.
+        // Reselecting the same lesson raises SelectionChanged again, which skips Load because it is
+        // still current.
         if (previous != null && items.Contains(previous))
             index.SelectedItem = previous;
         else if (items.Count > 0)
@@ -280,6 +281,10 @@ public sealed class SignalsModulationWindow : Window
             body.Text = "Try another search term.";
             question.Text = "";
             choices.Children.Clear();
+            symbol.Text = "";
+            counter.Text = "";
+            feedback.Text = "";
+            SpeechController.Stop(this);
         }
     }
 

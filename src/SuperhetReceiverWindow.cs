@@ -77,7 +77,7 @@ public sealed class SuperhetReceiverWindow : Window
         index.Background = Brushes.BlanchedAlmond;
         // Replacing ItemsSource can raise this with no selected item; the type test skips that
         // case instead of loading null.
-        index.SelectionChanged += (_, _) => { if (index.SelectedItem is Lesson l) Load(l); };
+        index.SelectionChanged += (_, _) => { if (index.SelectedItem is Lesson l && l != current) Load(l); };
         // The list shows each lesson's Title while its items stay Lesson objects, which the
         // selection handler relies on.
         index.DisplayMemberPath = nameof(Lesson.Title);
@@ -127,7 +127,7 @@ public sealed class SuperhetReceiverWindow : Window
     /// if that lesson is still listed; otherwise the first match is selected. With no matches,
     /// current becomes null, so Navigate, Speak and ShowQuiz do nothing.
     /// </summary>
-    private void Filter() { var term = search.Text.Trim(); var filtered = Lessons.Where(l => term.Length == 0 || (l.Title + " " + l.Introduction + " " + l.Principles + " " + l.RadioUse).Contains(term, StringComparison.OrdinalIgnoreCase)).ToList(); var selected = current; index.ItemsSource = filtered; if (selected != null && filtered.Contains(selected)) index.SelectedItem = selected; else if (filtered.Count > 0) index.SelectedIndex = 0; else { current = null; heading.Text = "No matching lessons"; body.Text = "Try another search term."; question.Text = ""; choices.Children.Clear(); } }
+    private void Filter() { var term = search.Text.Trim(); var filtered = Lessons.Where(l => term.Length == 0 || (l.Title + " " + l.Introduction + " " + l.Principles + " " + l.RadioUse).Contains(term, StringComparison.OrdinalIgnoreCase)).ToList(); var selected = current; index.ItemsSource = filtered; if (selected != null && filtered.Contains(selected)) index.SelectedItem = selected; else if (filtered.Count > 0) index.SelectedIndex = 0; else { current = null; heading.Text = "No matching lessons"; body.Text = "Try another search term."; question.Text = ""; choices.Children.Clear(); symbol.Text = ""; counter.Text = ""; feedback.Text = ""; SpeechController.Stop(this); } }
     /// <summary>
     /// Speech stops before anything changes, so narration of the old lesson does not run over the
     /// new one. Any question and choices are cleared, so a quiz always starts again from TEST MY

@@ -81,7 +81,7 @@ var left=new DockPanel{Margin=new Thickness(0,0,12,0)}; Grid.SetColumn(left,0); 
 search.Margin=new Thickness(0,0,0,8); search.FontSize=15; search.ToolTip="Search Chapter 8 topics"; DockPanel.SetDock(search,Dock.Top); left.Children.Add(search); search.TextChanged+=(_,_)=>Filter();
 // Selection is cleared whenever ItemsSource is replaced, raising SelectionChanged with no item;
 // the type test skips that case.
-index.FontSize=14;index.Background=Brushes.BlanchedAlmond; index.SelectionChanged+=(_,_)=>{if(index.SelectedItem is Lesson l)Load(l);}; index.DisplayMemberPath=nameof(Lesson.Title); left.Children.Add(index);
+index.FontSize=14;index.Background=Brushes.BlanchedAlmond; index.SelectionChanged+=(_,_)=>{if(index.SelectedItem is Lesson l&&l!=current)Load(l);}; index.DisplayMemberPath=nameof(Lesson.Title); left.Children.Add(index);
 var right=new DockPanel(); Grid.SetColumn(right,1); grid.Children.Add(right);
 var introduction=new StackPanel{Margin=new Thickness(8,0,0,8)}; DockPanel.SetDock(introduction,Dock.Top); right.Children.Add(introduction);
 heading.FontSize=25; heading.FontWeight=FontWeights.Bold; heading.Foreground=ink; introduction.Children.Add(heading);
@@ -110,7 +110,7 @@ static Button Btn(string label,Action action){var b=new Button{Content=label,Mar
 /// Otherwise the first match is selected, which loads it. With no match, current becomes null, so
 /// navigation, speech and quiz buttons do nothing.
 /// </summary>
-void Filter(){ string term=search.Text.Trim(); var items=Lessons.Where(l=>term.Length==0||($"{l.Title} {l.Introduction} {l.Principles} {l.RadioUse}").Contains(term,StringComparison.OrdinalIgnoreCase)).ToList(); var previous=current; index.ItemsSource=items; if(previous!=null&&items.Contains(previous))index.SelectedItem=previous; else if(items.Count>0)index.SelectedIndex=0; else{current=null;heading.Text="No matching lessons";body.Text="Try another search term.";question.Text="";choices.Children.Clear();} }
+void Filter(){ string term=search.Text.Trim(); var items=Lessons.Where(l=>term.Length==0||($"{l.Title} {l.Introduction} {l.Principles} {l.RadioUse}").Contains(term,StringComparison.OrdinalIgnoreCase)).ToList(); var previous=current; index.ItemsSource=items; if(previous!=null&&items.Contains(previous))index.SelectedItem=previous; else if(items.Count>0)index.SelectedIndex=0; else{current=null;heading.Text="No matching lessons";body.Text="Try another search term.";question.Text="";choices.Children.Clear();symbol.Text="";counter.Text="";feedback.Text="";SpeechController.Stop(this);} }
 /// <summary>
 /// Every lesson change stops speech and clears the question, choices and feedback, so no quiz from
 /// the previous lesson stays on screen. The counter counts within the full lesson array, not the
