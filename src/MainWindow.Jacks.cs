@@ -1,4 +1,3 @@
-// MainWindow.xaml.cs
 using System;
 using System.Windows;
 using System.Windows.Controls;
