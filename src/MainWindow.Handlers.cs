@@ -17,9 +17,9 @@ namespace RenneRen
 {
     public partial class MainWindow : Window
     {
-        private sealed partial class bk
+        private sealed partial class StageTest
         {
-            internal void qx()
+            internal void ShowStatus()
             {
                 string background;
                 // SPEAKER and any stage not listed get the speaker text.
@@ -43,22 +43,22 @@ namespace RenneRen
                 // This ternary uses the same stage mapping as the switch above, so the two must be
                 // kept in step.
                 status.Text = text +
-                    "\n\nWorkbench demonstration: " + (stage == "455 kHz IF" ? (qw.ifConnected ? "IF connection present" : "IF input not connected") : stage == "AM DETECTOR" ? (qw.detectorConnected ? "Detector connection present" : "Detector input not connected") : stage == "AUDIO AMPLIFIER" ? (qw.audioConnected ? "Audio connection present" : "Audio input not connected") : (qw.speakerConnected ? "Speaker connection present" : "Speaker input not connected")) +
+                    "\n\nWorkbench demonstration: " + (stage == "455 kHz IF" ? (mainWindow.ifConnected ? "IF connection present" : "IF input not connected") : stage == "AM DETECTOR" ? (mainWindow.detectorConnected ? "Detector connection present" : "Detector input not connected") : stage == "AUDIO AMPLIFIER" ? (mainWindow.audioConnected ? "Audio connection present" : "Audio input not connected") : (mainWindow.speakerConnected ? "Speaker connection present" : "Speaker input not connected")) +
                     "\n\nValues are educational signal-flow indications, not measured voltages, gain or real circuit simulation.";
             }
 
-            internal void qy(object _, RoutedEventArgs __)
+            internal void Measure_Click(object _, RoutedEventArgs __)
             {
-                qx();
+                ShowStatus();
             }
-            internal void qz(object _, RoutedEventArgs __)
+            internal void Close_Click(object _, RoutedEventArgs __)
             {
                 window.Close();
             }
         }
-        private sealed class bl
+        private sealed class ProbeScope
         {
-            public MainWindow ra;
+            public MainWindow mainWindow;
             public StackPanel root;
             public Window window;
             public string current;
@@ -70,18 +70,18 @@ namespace RenneRen
             public TextBlock heading;
             public Polyline outTrace;
             public System.Windows.Threading.DispatcherTimer refreshTimer;
-            internal void rb(object _, RoutedEventArgs __)
+            internal void HoverHelpOn_Click(object _, RoutedEventArgs __)
             {
-                ra.scopeHelpEnabled = true;
+                mainWindow.scopeHelpEnabled = true;
             }
-            internal void rc(object _, RoutedEventArgs __)
+            internal void HoverHelpOff_Click(object _, RoutedEventArgs __)
             {
                 // Every tracked popup is closed at once, not only the one under the mouse.
-                ra.scopeHelpEnabled = false;
-                foreach (var popup in ra.scopeHelpPopups)
+                mainWindow.scopeHelpEnabled = false;
+                foreach (var popup in mainWindow.scopeHelpPopups)
                     popup.IsOpen = false;
             }
-            internal void rd(object _, MouseButtonEventArgs e)
+            internal void Root_MouseLeftButtonDown(object _, MouseButtonEventArgs e)
             {
                 // Dragging from oscilloscope controls or buttons must not move the window.
                 for (DependencyObject? node = e.OriginalSource as DependencyObject; node != null; node = VisualTreeHelper.GetParent(node))
@@ -97,7 +97,7 @@ namespace RenneRen
                 // down, and that case is ignored.
                 try { window.DragMove(); e.Handled = true; } catch (System.InvalidOperationException) { }
             }
-            internal void re(string probe)
+            internal void Probe(string probe)
             {
                 // Only a change of probe resets the timebase and clears the trace. Refreshes on
                 // the same probe keep the latched reference.
@@ -113,26 +113,26 @@ namespace RenneRen
                 string sim = probe == "ANTENNA INPUT" ? "RF TUNER"
                     : probe.StartsWith("INPUT:", StringComparison.Ordinal) ? probe.Substring(6)
                     : probe;
-                bool ant = ra.antennaFrequencyMHz.HasValue;
+                bool ant = mainWindow.antennaFrequencyMHz.HasValue;
                 bool wired = sim switch
                 {
                     "ANTENNA" => ant,
                     "LOCAL OSCILLATOR" => true,
-                    "RF TUNER" => ant && ra.linkIsConnected,
-                    "RF AMPLIFIER" => ant && ra.linkIsConnected && ra.amplifierConnected,
-                    "MIXER" => ra.mixerRfConnected && ra.mixerLoConnected && ra.amplifierConnected && ra.linkIsConnected && ant,
-                    "455 kHz IF" => ra.ifConnected,
-                    "AM DETECTOR" => ra.detectorConnected,
-                    "AUDIO AMPLIFIER" => ra.audioConnected,
-                    "SPEAKER" => ra.speakerConnected,
+                    "RF TUNER" => ant && mainWindow.linkIsConnected,
+                    "RF AMPLIFIER" => ant && mainWindow.linkIsConnected && mainWindow.amplifierConnected,
+                    "MIXER" => mainWindow.mixerRfConnected && mainWindow.mixerLoConnected && mainWindow.amplifierConnected && mainWindow.linkIsConnected && ant,
+                    "455 kHz IF" => mainWindow.ifConnected,
+                    "AM DETECTOR" => mainWindow.detectorConnected,
+                    "AUDIO AMPLIFIER" => mainWindow.audioConnected,
+                    "SPEAKER" => mainWindow.speakerConnected,
                     _ => false,
                 };
                 // A missing antenna frequency falls back to 0.75 MHz. lam is the tuner response
                 // and equals 1 when hz matches scopeTunerResonanceMHz. At twice the resonance,
                 // 12·(2 − 0.5) = 18 and lam = 1/√325 ≈ 0.055, so prf drops from 750 µV to about 42
                 // µV.
-                double hz = (ra.antennaFrequencyMHz ?? .75) * 1e6,
-                    lrc = hz / 1e6 / ra.scopeTunerResonanceMHz,
+                double hz = (mainWindow.antennaFrequencyMHz ?? .75) * 1e6,
+                    lrc = hz / 1e6 / mainWindow.scopeTunerResonanceMHz,
                     lam = 1d / Math.Sqrt(1.0 + Math.Pow(12.0 * (lrc - 1d / lrc), 2.0)),
                     prf = 750e-6 * lam,
                     inPeak = sim switch { "ANTENNA" => 1e-3, "RF TUNER" => 1e-3, "RF AMPLIFIER" => prf, "MIXER" => prf * 5d, "LOCAL OSCILLATOR" => 0d, "455 kHz IF" => 5e-4, "AM DETECTOR" => 3e-3, "AUDIO AMPLIFIER" => 7e-4, "SPEAKER" => 8e-3, _ => 0d, },
@@ -142,7 +142,7 @@ namespace RenneRen
                 if (!wired) { inPeak = 0; outPeak = 0; }
                 // The absolute value makes the difference frequency independent of whether the LO
                 // is above or below hz.
-                double lo = ra.LoFrequencyHz, diffHz = Math.Abs(lo - hz),
+                double lo = mainWindow.LoFrequencyHz, diffHz = Math.Abs(lo - hz),
                     inHz = sim switch { "455 kHz IF" or "AM DETECTOR" => 455e3, "AUDIO AMPLIFIER" or "SPEAKER" => 1000d, _ => hz },
                     outHz = sim switch { "MIXER" => diffHz, "455 kHz IF" => 455e3, "AM DETECTOR" or "AUDIO AMPLIFIER" or "SPEAKER" => 1e3, _ => hz };
                 // The timebase is fixed by the first reading after a probe change, so retuning
@@ -173,96 +173,96 @@ namespace RenneRen
                     + (sim == "MIXER" ? $"\nLO: {lo / 1e3:0.###} kHz  |  sum: {(lo + hz) / 1e3:0.###} kHz  |  difference: {diffHz / 1e3:0.###} kHz" : "");
             }
 
-            internal void rg()
+            internal void Refresh()
             {
                 // current must not be null. An empty string means no probe has been measured yet,
                 // so nothing is redrawn.
                 if (current.Length > 0)
-                    re(current);
+                    Probe(current);
             }
-            internal void rh(object _, RoutedPropertyChangedEventArgs<double> __)
+            internal void Cycles_ValueChanged(object _, RoutedPropertyChangedEventArgs<double> __)
             {
                 if (current.Length > 0)
-                    re(current);
+                    Probe(current);
             }
-            internal void ri(object _, RoutedPropertyChangedEventArgs<double> __)
+            internal void Modulation_ValueChanged(object _, RoutedPropertyChangedEventArgs<double> __)
             {
                 if (current.Length > 0)
-                    re(current);
+                    Probe(current);
             }
             /// <summary>
             /// Clearing these references stops the main window from updating a scope window that
             /// has been closed.
             /// </summary>
-            internal void rj(object? _, EventArgs __)
+            internal void ClearScopeReferences(object? _, EventArgs __)
             {
-                ra.probeScopeWindow = null;
-                ra.probeScopeUpdate = null;
-                ra.probeScopeRefresh = null;
+                mainWindow.probeScopeWindow = null;
+                mainWindow.probeScopeUpdate = null;
+                mainWindow.probeScopeRefresh = null;
             }
-            internal void rk(object? _, EventArgs __)
+            internal void RefreshTimer_Tick(object? _, EventArgs __)
             {
-                ra.RefreshScopeSignal();
+                mainWindow.RefreshScopeSignal();
             }
-            internal void rl(object? _, EventArgs __)
+            internal void StopRefreshTimer(object? _, EventArgs __)
             {
                 refreshTimer.Stop();
             }
         }
-        private sealed class bm
+        private sealed class ToolboxEntry
         {
             public Module module;
-            public MainWindow rm;
-            internal void rn(object _, MouseEventArgs __)
+            public MainWindow mainWindow;
+            internal void Button_MouseEnter(object _, MouseEventArgs __)
             {
-                rm.InstructorText.Text = module.Function;
-                if (rm.AutoSpeak.IsChecked == true)
+                mainWindow.InstructorText.Text = module.Function;
+                if (mainWindow.AutoSpeak.IsChecked == true)
                 {
                     // Earlier speech is stopped first so that hovering over several modules does
                     // not overlap voices.
                     SpeechController.StopAll();
-                    rm.Speak(module.Function);
+                    mainWindow.Speak(module.Function);
                 }
             }
-            internal void ro(object o, RoutedEventArgs _)
+            internal void Button_Click(object o, RoutedEventArgs _)
             {
                 // Each module can be on the bench at most once.
-                if (!rm.HasBoardOnBench(module))
-                    rm.AddBoard(module, null);
+                if (!mainWindow.HasBoardOnBench(module))
+                    mainWindow.AddBoard(module, null);
             }
         }
-        private sealed class bn
+        private sealed class ToolboxDrag
         {
             public Button button;
-            public bm rp;
-            internal void rq(object _, MouseButtonEventArgs e)
+            public ToolboxEntry entry;
+            internal void Button_PreviewMouseLeftButtonDown(object _, MouseButtonEventArgs e)
             {
-                rp.rm.pendingToolboxButton = button;
-                rp.rm.toolboxDragStart = e.GetPosition(button);
-                rp.rm.Select(rp.module);
+                entry.mainWindow.pendingToolboxButton = button;
+                entry.mainWindow.toolboxDragStart = e.GetPosition(button);
+                entry.mainWindow.Select(entry.module);
             }
 
-            internal void rr(object _, MouseEventArgs e)
+            internal void Button_PreviewMouseMove(object _, MouseEventArgs e)
             {
                 // The drag starts only from the button that received the press and only while the
                 // left button stays down.
-                if (!ReferenceEquals(rp.rm.pendingToolboxButton, button) || e.LeftButton != MouseButtonState.Pressed) return;
+                if (!ReferenceEquals(entry.mainWindow.pendingToolboxButton, button) || e.LeftButton != MouseButtonState.Pressed) return;
                 Point d = e.GetPosition(button);
-                if (Math.Abs(d.X - rp.rm.toolboxDragStart.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(d.Y - rp.rm.toolboxDragStart.Y) < SystemParameters.MinimumVerticalDragDistance) return;
+                if (Math.Abs(d.X - entry.mainWindow.toolboxDragStart.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(d.Y - entry.mainWindow.toolboxDragStart.Y) < SystemParameters.MinimumVerticalDragDistance) return;
                 // Clearing the pending button first allows just one drag per press.
-                rp.rm.pendingToolboxButton = null;
+                entry.mainWindow.pendingToolboxButton = null;
                 // The drop target has to accept the same "RenneRen.Module" format string.
-                DragDrop.DoDragDrop(button, new DataObject("RenneRen.Module", rp.module), DragDropEffects.Copy);
+                DragDrop.DoDragDrop(button, new DataObject("RenneRen.Module", entry.module), DragDropEffects.Copy);
             }
 
         }
-        private sealed class bt
+        private sealed class SignalPopup
         {
             public DispatcherTimer closeDelay;
             public FrameworkElement target;
             public Popup popup;
-            public MainWindow sq;
-            internal void sr(object? _, EventArgs __)
+            public MainWindow mainWindow;
+            internal void CloseDelay_Tick(object? _, EventArgs __)
             {
                 closeDelay.Stop();
                 // The popup stays open while the mouse is over either the target or the popup
@@ -270,151 +270,151 @@ namespace RenneRen
                 if (!target.IsMouseOver && popup.Child?.IsMouseOver != true) popup.IsOpen = false;
             }
 
-            internal void ss()
+            internal void RestartCloseDelay()
             {
                 // Stopping before starting restarts the full close delay on each leave.
                 closeDelay.Stop();
                 closeDelay.Start();
             }
-            internal void st(object _, MouseEventArgs __)
+            internal void Target_MouseEnter(object _, MouseEventArgs __)
             {
                 closeDelay.Stop();
                 // Hover help opens only while help is enabled, but a pending close is cancelled
                 // either way.
-                if (sq.scopeHelpEnabled) popup.IsOpen = true;
+                if (mainWindow.scopeHelpEnabled) popup.IsOpen = true;
             }
-            internal void su(object _, MouseEventArgs __)
+            internal void Target_MouseLeave(object _, MouseEventArgs __)
             {
-                ss();
+                RestartCloseDelay();
             }
-            internal void sv(object? _, MouseEventArgs __)
+            internal void Popup_MouseEnter(object? _, MouseEventArgs __)
             {
                 closeDelay.Stop();
             }
-            internal void sw(object _, MouseEventArgs __)
+            internal void Popup_MouseLeave(object _, MouseEventArgs __)
             {
-                ss();
+                RestartCloseDelay();
             }
-            internal void sx(object _, RoutedEventArgs __)
+            internal void Target_Unloaded(object _, RoutedEventArgs __)
             {
                 closeDelay.Stop();
                 popup.IsOpen = false;
                 // A popup that has been unloaded is dropped from the list, so disabling help does
                 // not touch it.
-                sq.scopeHelpPopups.Remove(popup);
+                mainWindow.scopeHelpPopups.Remove(popup);
             }
         }
-        private sealed class bu
+        private sealed class AntennaInputPopup
         {
             public DispatcherTimer delay;
             public FrameworkElement target;
             public Popup popup;
             public TextBlock freqLabel;
-            public MainWindow sy;
-            internal void sz(object? _, EventArgs __)
+            public MainWindow mainWindow;
+            internal void Delay_Tick(object? _, EventArgs __)
             {
                 delay.Stop();
                 if (!target.IsMouseOver && popup.Child?.IsMouseOver != true) popup.IsOpen = false;
             }
 
-            internal void ta()
+            internal void RestartDelay()
             {
                 delay.Stop();
                 delay.Start();
             }
-            internal void tb(object _, MouseEventArgs __)
+            internal void Target_MouseEnter(object _, MouseEventArgs __)
             {
                 delay.Stop();
                 // The frequency text is rebuilt on each hover so it shows the currently saved
                 // antenna frequency.
-                freqLabel.Text = sy.antennaFrequencyMHz is double hz ? $"STUDENT-SELECTED FREQUENCY: {hz:0.######} MHz" : "NO ANTENNA FREQUENCY SAVED";
-                if (sy.scopeHelpEnabled) popup.IsOpen = true;
+                freqLabel.Text = mainWindow.antennaFrequencyMHz is double hz ? $"STUDENT-SELECTED FREQUENCY: {hz:0.######} MHz" : "NO ANTENNA FREQUENCY SAVED";
+                if (mainWindow.scopeHelpEnabled) popup.IsOpen = true;
             }
-            internal void tc(object _, MouseEventArgs __)
+            internal void Target_MouseLeave(object _, MouseEventArgs __)
             {
-                ta();
+                RestartDelay();
             }
-            internal void td(object? _, MouseEventArgs __)
+            internal void Popup_MouseEnter(object? _, MouseEventArgs __)
             {
                 delay.Stop();
             }
-            internal void te(object _, MouseEventArgs __)
+            internal void Popup_MouseLeave(object _, MouseEventArgs __)
             {
-                ta();
+                RestartDelay();
             }
-            internal void tf(object _, RoutedEventArgs __)
+            internal void Target_Unloaded(object _, RoutedEventArgs __)
             {
                 delay.Stop();
                 popup.IsOpen = false;
-                sy.scopeHelpPopups.Remove(popup);
+                mainWindow.scopeHelpPopups.Remove(popup);
             }
         }
-        private sealed class bv
+        private sealed class StageInputPopup
         {
             public string stage;
-            public MainWindow tg;
+            public MainWindow mainWindow;
             public DispatcherTimer delay;
             public FrameworkElement target;
             public Popup popup;
             public TextBlock status;
-            internal bool th()
+            internal bool IsInputConnected()
             {
                 // MIXER checks only its RF input here. Stages not listed, including ANTENNA and RF
                 // TUNER, fall back to the link state.
                 switch (stage)
                 {
                     case "RF AMPLIFIER":
-                        return tg.amplifierConnected;
+                        return mainWindow.amplifierConnected;
                     case "MIXER":
-                        return tg.mixerRfConnected;
+                        return mainWindow.mixerRfConnected;
                     case "455 kHz IF":
-                        return tg.ifConnected;
+                        return mainWindow.ifConnected;
                     case "AM DETECTOR":
-                        return tg.detectorConnected;
+                        return mainWindow.detectorConnected;
                     case "AUDIO AMPLIFIER":
-                        return tg.audioConnected;
+                        return mainWindow.audioConnected;
                     case "SPEAKER":
-                        return tg.speakerConnected;
+                        return mainWindow.speakerConnected;
                     default:
-                        return tg.linkIsConnected;
+                        return mainWindow.linkIsConnected;
                 }
             }
-            internal void ti(object? _, EventArgs __)
+            internal void Delay_Tick(object? _, EventArgs __)
             {
                 delay.Stop();
                 if (!target.IsMouseOver && popup.Child?.IsMouseOver != true) popup.IsOpen = false;
             }
 
-            internal void tj()
+            internal void RestartDelay()
             {
                 delay.Stop();
                 delay.Start();
             }
-            internal void tk(object _, MouseEventArgs __)
+            internal void Target_MouseEnter(object _, MouseEventArgs __)
             {
                 delay.Stop();
                 // The status is re-evaluated on each hover, so it follows wiring changes made
                 // while the popup was closed.
-                status.Text = th() ? "CONNECTED — incoming waveform is an illustrative estimate, not a measurement." : "DISCONNECTED — no actual input signal. The trace below is an illustrative reference only.";
-                if (tg.scopeHelpEnabled) popup.IsOpen = true;
+                status.Text = IsInputConnected() ? "CONNECTED — incoming waveform is an illustrative estimate, not a measurement." : "DISCONNECTED — no actual input signal. The trace below is an illustrative reference only.";
+                if (mainWindow.scopeHelpEnabled) popup.IsOpen = true;
             }
-            internal void tl(object _, MouseEventArgs __)
+            internal void Target_MouseLeave(object _, MouseEventArgs __)
             {
-                tj();
+                RestartDelay();
             }
-            internal void tm(object? _, MouseEventArgs __)
+            internal void Popup_MouseEnter(object? _, MouseEventArgs __)
             {
                 delay.Stop();
             }
-            internal void tn(object _, MouseEventArgs __)
+            internal void Popup_MouseLeave(object _, MouseEventArgs __)
             {
-                tj();
+                RestartDelay();
             }
-            internal void to(object _, RoutedEventArgs __)
+            internal void Target_Unloaded(object _, RoutedEventArgs __)
             {
                 delay.Stop();
                 popup.IsOpen = false;
-                tg.scopeHelpPopups.Remove(popup);
+                mainWindow.scopeHelpPopups.Remove(popup);
             }
         }
         private struct AntennaControls

@@ -17,9 +17,9 @@ public partial class MainWindow
     {
         if (probeScopeWindow != null) { probeScopeWindow.Activate(); return; }
         // current is set before any slider handler is attached, because they read its length.
-        var scope = new bl { ra = this, current = "" };
+        var scope = new ProbeScope { mainWindow = this, current = "" };
         scope.root = new StackPanel { Margin = new Thickness(14), Background = Brushes.Transparent };
-        scope.root.MouseLeftButtonDown += scope.rd;
+        scope.root.MouseLeftButtonDown += scope.Root_MouseLeftButtonDown;
         scope.heading = new TextBlock { Text = "WORKBENCH SCOPE — IN / OUT", Foreground = Brushes.LightGreen, FontSize = 15, FontWeight = FontWeights.Bold, Margin = new Thickness(0, 0, 0, 8) };
         scope.root.Children.Add(scope.heading);
         scope.trace = new Polyline { Stroke = Brushes.Gold, StrokeThickness = 1.5, Points = new PointCollection() };
@@ -30,25 +30,25 @@ public partial class MainWindow
             Foreground = Brushes.WhiteSmoke, FontFamily = new FontFamily("Consolas"), FontSize = 12, Margin = new Thickness(0, 8, 0, 8) };
         scope.root.Children.Add(scope.label);
         scope.cycles = new Slider { Minimum = 1, Maximum = 20, Value = 5, Width = 420 };
-        scope.cycles.ValueChanged += scope.rh;
+        scope.cycles.ValueChanged += scope.Cycles_ValueChanged;
         scope.mod = new Slider { Minimum = 0, Maximum = 100, Value = 30, Width = 420 };
-        scope.mod.ValueChanged += scope.ri;
+        scope.mod.ValueChanged += scope.Modulation_ValueChanged;
         scope.root.Children.Add(new TextBlock { Text = "TIMEBASE (cycles on screen)", Foreground = Brushes.WhiteSmoke });
         scope.root.Children.Add(scope.cycles);
         scope.root.Children.Add(new TextBlock { Text = "AM DEPTH (%)", Foreground = Brushes.WhiteSmoke });
         scope.root.Children.Add(scope.mod);
         var on = new Button { Content = "HOVER HELP ON", Padding = new Thickness(10, 4, 10, 4), Margin = new Thickness(0, 8, 8, 0) };
-        on.Click += scope.rb;
+        on.Click += scope.HoverHelpOn_Click;
         var off = new Button { Content = "HOVER HELP OFF", Padding = new Thickness(10, 4, 10, 4), Margin = new Thickness(0, 8, 0, 0) };
-        off.Click += scope.rc;
+        off.Click += scope.HoverHelpOff_Click;
         scope.root.Children.Add(new StackPanel { Orientation = Orientation.Horizontal, Children = { on, off } });
         scope.refreshTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(500) };
-        scope.refreshTimer.Tick += scope.rk;
+        scope.refreshTimer.Tick += scope.RefreshTimer_Tick;
         scope.window = new Window { Title = "MELDANIX RadioLab — WORKBENCH SCOPE", Owner = this, SizeToContent = SizeToContent.WidthAndHeight,
             ResizeMode = ResizeMode.NoResize, ShowInTaskbar = false, Background = new SolidColorBrush(Color.FromRgb(0x0D, 0x23, 0x27)), Content = scope.root };
-        scope.window.Closed += scope.rj;
-        scope.window.Closed += scope.rl;
-        probeScopeWindow = scope.window; probeScopeUpdate = scope.re; probeScopeRefresh = scope.rg;
+        scope.window.Closed += scope.ClearScopeReferences;
+        scope.window.Closed += scope.StopRefreshTimer;
+        probeScopeWindow = scope.window; probeScopeUpdate = scope.Probe; probeScopeRefresh = scope.Refresh;
         scope.window.Show();
         scope.refreshTimer.Start();
     }

@@ -129,11 +129,11 @@ public partial class MainWindow
         window.ShowDialog();
     }
 
-    private sealed partial class bk
+    private sealed partial class StageTest
     {
         public string stage;
         public TextBlock status;
-        public MainWindow qw;
+        public MainWindow mainWindow;
         public Window window;
     }
     /// <summary>
@@ -142,19 +142,19 @@ public partial class MainWindow
     /// </summary>
     void ShowRemainingTest(string stage)
     {
-        var test = new bk { stage = stage, qw = this, status = new TextBlock { Margin = new Thickness(0, 18, 0, 12), FontSize = 14, TextWrapping = TextWrapping.Wrap } };
+        var test = new StageTest { stage = stage, mainWindow = this, status = new TextBlock { Margin = new Thickness(0, 18, 0, 12), FontSize = 14, TextWrapping = TextWrapping.Wrap } };
         test.window = new Window { Title = "MELDANIX RadioLab — " + stage + " TEST I/P–O/P", Owner = this, Width = 560, Height = 420,
             WindowStartupLocation = WindowStartupLocation.CenterOwner, Background = Brushes.FloralWhite };
         var panel = new StackPanel { Margin = new Thickness(18) };
         panel.Children.Add(new TextBlock { Text = stage + " — TEST I/P–O/P", FontSize = 17, FontWeight = FontWeights.Bold });
         panel.Children.Add(test.status);
         var measure = new Button { Content = "MEASURE I/P–O/P", Padding = new Thickness(8), HorizontalAlignment = HorizontalAlignment.Left };
-        measure.Click += test.qy;
+        measure.Click += test.Measure_Click;
         panel.Children.Add(measure);
         var close = new Button { Content = "CLOSE", Padding = new Thickness(8), HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 18, 0, 0) };
-        close.Click += test.qz;
+        close.Click += test.Close_Click;
         panel.Children.Add(close);
-        test.qx();
+        test.ShowStatus();
         test.window.Content = panel;
         test.window.ShowDialog();
     }
