@@ -107,22 +107,22 @@ public partial class MainWindow : Window
         else if (m.Name == "455 kHz IF")
         {
             c.Children.Clear();
-            c.Children.Add(CreateRemainingSchematic("455 kHz IF"));
+            c.Children.Add(CreateStageSchematic("455 kHz IF"));
         }
         else if (m.Name == "AM DETECTOR")
         {
             c.Children.Clear();
-            c.Children.Add(CreateRemainingSchematic("AM DETECTOR"));
+            c.Children.Add(CreateStageSchematic("AM DETECTOR"));
         }
         else if (m.Name == "AUDIO AMPLIFIER")
         {
             c.Children.Clear();
-            c.Children.Add(CreateRemainingSchematic("AUDIO AMPLIFIER"));
+            c.Children.Add(CreateStageSchematic("AUDIO AMPLIFIER"));
         }
         else if (m.Name == "SPEAKER")
         {
             c.Children.Clear();
-            c.Children.Add(CreateRemainingSchematic("SPEAKER"));
+            c.Children.Add(CreateStageSchematic("SPEAKER"));
         }
         else
         {
@@ -164,10 +164,10 @@ public partial class MainWindow : Window
             {
                 // Marking the click handled stops it from bubbling to the board.
                 e.Handled = true;
-                if (m.Name == "455 kHz IF") ShowRemainingParts("455 kHz IF");
-                else if (m.Name == "AM DETECTOR") ShowRemainingParts("AM DETECTOR");
-                else if (m.Name == "AUDIO AMPLIFIER") ShowRemainingParts("AUDIO AMPLIFIER");
-                else if (m.Name == "SPEAKER") ShowRemainingParts("SPEAKER");
+                if (m.Name == "455 kHz IF") ShowStagePartsList("455 kHz IF");
+                else if (m.Name == "AM DETECTOR") ShowStagePartsList("AM DETECTOR");
+                else if (m.Name == "AUDIO AMPLIFIER") ShowStagePartsList("AUDIO AMPLIFIER");
+                else if (m.Name == "SPEAKER") ShowStagePartsList("SPEAKER");
                 else if (m.Name == "LOCAL OSCILLATOR") ShowLoPartsList();
                 else if (m.Name == "MIXER") ShowMixerPartsList();
                 else if (m.Name == "RF AMPLIFIER") ShowRfAmplifierPartsList();
@@ -176,10 +176,10 @@ public partial class MainWindow : Window
             viewButton.Click += (_, e) =>
             {
                 e.Handled = true;
-                if (m.Name == "455 kHz IF") ShowRemainingTest("455 kHz IF");
-                else if (m.Name == "AM DETECTOR") ShowRemainingTest("AM DETECTOR");
-                else if (m.Name == "AUDIO AMPLIFIER") ShowRemainingTest("AUDIO AMPLIFIER");
-                else if (m.Name == "SPEAKER") ShowRemainingTest("SPEAKER");
+                if (m.Name == "455 kHz IF") ShowStageTest("455 kHz IF");
+                else if (m.Name == "AM DETECTOR") ShowStageTest("AM DETECTOR");
+                else if (m.Name == "AUDIO AMPLIFIER") ShowStageTest("AUDIO AMPLIFIER");
+                else if (m.Name == "SPEAKER") ShowStageTest("SPEAKER");
                 else if (m.Name == "LOCAL OSCILLATOR") ShowLoTest();
                 else if (m.Name == "MIXER") ShowMixerTest();
                 else if (m.Name == "RF AMPLIFIER") ShowRfAmplifierTest();

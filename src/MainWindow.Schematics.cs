@@ -269,7 +269,7 @@ public partial class MainWindow
     /// Stage names are matched exactly. Any string other than the three named stages draws the 455
     /// kHz IF diagram.
     /// </summary>
-    private static UIElement CreateRemainingSchematic(string stage)
+    private static UIElement CreateStageSchematic(string stage)
     {
         var canvas = new Canvas { Width = 580, Height = 345, Background = Brushes.WhiteSmoke, IsHitTestVisible = false };
         var ink = Brushes.Black;
@@ -398,7 +398,7 @@ public partial class MainWindow
     /// Stage names are matched exactly. Any unmatched name, "SPEAKER" included, gets the speaker
     /// list and notes.
     /// </summary>
-    private void ShowRemainingParts(string stage)
+    private void ShowStagePartsList(string stage)
     {
         var shared = "REFERENCE      QUANTITY      PART / VALUE\n";
         var list = stage switch

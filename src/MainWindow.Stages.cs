@@ -108,7 +108,7 @@ public partial class MainWindow
         RefreshScopeSignal();
     }
 
-    void ShowRfTunerPartsList() => ShowRemainingParts("RF TUNER");
+    void ShowRfTunerPartsList() => ShowStagePartsList("RF TUNER");
 
     void ShowRfTunerTest()
     {
@@ -140,7 +140,7 @@ public partial class MainWindow
     /// TEST I/P–O/P of the 455 kHz IF, AM DETECTOR, AUDIO AMPLIFIER and SPEAKER, built as the LO
     /// test is; the status is filled once before the dialog shows.
     /// </summary>
-    void ShowRemainingTest(string stage)
+    void ShowStageTest(string stage)
     {
         var test = new StageTest { stage = stage, mainWindow = this, status = new TextBlock { Margin = new Thickness(0, 18, 0, 12), FontSize = 14, TextWrapping = TextWrapping.Wrap } };
         test.window = new Window { Title = "MELDANIX RadioLab — " + stage + " TEST I/P–O/P", Owner = this, Width = 560, Height = 420,
