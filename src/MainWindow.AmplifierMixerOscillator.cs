@@ -18,8 +18,7 @@ public partial class MainWindow : Window
         var from=OutputPoint(linkedAntenna); var to=InputPoint(linkedTuner);
         double sx=from.X, sy=from.Y, ex=to.X, ey=to.Y;
         rfTrace.X1=sx; rfTrace.Y1=sy; rfTrace.X2=ex; rfTrace.Y2=ey;
-        var p1=new Point(sx,sy); var p2=new Point(ex,ey);
-        if (cableIsExplicit) flexibleCable.Points=MakeCablePoints(p1,p2,0,false);
+        if (cableIsExplicit) flexibleCable.Points=MakeCablePoints(from,to);
         Canvas.SetLeft(rfLabel,(sx+ex)/2-44); Canvas.SetTop(rfLabel,Math.Min(sy,ey)-31);
         for (int i=0;i<rfWaves.Length;i++)
         {
@@ -28,7 +27,7 @@ public partial class MainWindow : Window
             for (int j=0;j<=count;j++)
             {
                 double u=j/(double)count;
-                var pos=CurvePoint(p1,p2,u); var t=CurveTangent(p1,p2,u);
+                var pos=CurvePoint(from,to,u); var t=CurveTangent(from,to,u);
                 double len=Math.Max(.001,Math.Sqrt(t.X*t.X+t.Y*t.Y));
                 double envelope=Math.Min(1,Math.Min(u,1-u)*12);
                 double env=(i-1.5)*15*envelope;

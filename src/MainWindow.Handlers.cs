@@ -228,7 +228,7 @@ namespace RenneRen
             {
                 // Each module can be on the bench at most once.
                 if (!mainWindow.HasBoardOnBench(module))
-                    mainWindow.AddBoard(module, null);
+                    mainWindow.AddBoard(module);
             }
         }
         private sealed class ToolboxDrag

@@ -106,16 +106,16 @@ public partial class MainWindow : Window
   }
   double w=2*Math.PI*inputMHz*1e6;
   Complex j=Complex.ImaginaryOne;
-  Complex input=j*w*Coupling;
-  Complex output2=j*w*Coupling;
+  Complex inputCoupling=j*w*Coupling;
+  Complex outputCoupling=j*w*Coupling;
   // Tank admittance jωC − j/(ωL) is zero at resonance. Off tune it grows and shunts the signal.
   Complex tank=j*(w*c1-1/(w*L1));
   Complex load=new(1/Load,0);
   // Share of the node voltage that reaches the 1 MΩ load through the 5 pF output capacitor.
-  Complex divider=output2/(output2+load);
+  Complex divider=outputCoupling/(outputCoupling+load);
   // Transfer from a unit source, so the ratio equals the output in mV for the 1 mV source shown in
   // the readout.
-  double ratio=(input/(input+tank+output2*(1-divider))*divider).Magnitude;
+  double ratio=(inputCoupling/(inputCoupling+tank+outputCoupling*(1-divider))*divider).Magnitude;
   // The floor keeps Log10 away from zero, so a vanishing ratio reads as −300 dB instead of
   // negative infinity.
   double db=20*Math.Log10(Math.Max(ratio,1e-15));

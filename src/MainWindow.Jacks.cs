@@ -83,8 +83,8 @@ namespace RenneRen
             void Ground(double x,double y)
             {
                 L(x,y,x,y+20);L(x-22,y+20,x+22,y+20);
-                var l2=new Line{X1=x-14,Y1=y+28,X2=x+14,Y2=y+28,Stroke=ink,StrokeThickness=2};PElement(l2);
-                var l3=new Line{X1=x-6,Y1=y+36,X2=x+6,Y2=y+36,Stroke=ink,StrokeThickness=2};PElement(l3);
+                PElement(new Line{X1=x-14,Y1=y+28,X2=x+14,Y2=y+28,Stroke=ink,StrokeThickness=2});
+                PElement(new Line{X1=x-6,Y1=y+36,X2=x+6,Y2=y+36,Stroke=ink,StrokeThickness=2});
             }
             void Coil(double x,double y)
             {
@@ -102,13 +102,12 @@ namespace RenneRen
         }
         void AttachAntennaInputPopup(FrameworkElement target)
         {
-            TextBlock? freq=null;
             var stack=new StackPanel{Width=385,Margin=new Thickness(10)};
             stack.Children.Add(new TextBlock{
                 Text="ANTENNA I/P — SIGNAL ANALYZER",FontSize=16,FontWeight=FontWeights.Bold,
                 Foreground=Brushes.DarkSlateGray
             });
-            freq=new TextBlock{Margin=new Thickness(0,7,0,9),Foreground=Brushes.DarkGreen,
+            var freq=new TextBlock{Margin=new Thickness(0,7,0,9),Foreground=Brushes.DarkGreen,
                                FontWeight=FontWeights.Bold,FontSize=14};
             stack.Children.Add(freq);
             var canvas=new Canvas{Width=350,Height=115,Background=new SolidColorBrush(Color.FromRgb(22,46,57))};
@@ -188,7 +187,6 @@ namespace RenneRen
         }
         void AttachStageInputPopup(FrameworkElement target,string stage)
         {
-            TextBlock? status=null;
             var timer=new DispatcherTimer{Interval=TimeSpan.FromMilliseconds(350)};
             // Find the existing help content for the stage BEFORE this input
             string previousStage=stage switch
@@ -225,7 +223,7 @@ namespace RenneRen
             });
         
             // Status for pass/fail of arriving wanted signal
-            status=new TextBlock{FontSize=12,FontWeight=FontWeights.Bold,
+            var status=new TextBlock{FontSize=12,FontWeight=FontWeights.Bold,
                 Foreground=Brushes.DarkRed,TextWrapping=TextWrapping.Wrap};
             // Index 2 places the status line directly under the input label inserted just above.
             stack.Children.Insert(2,status);
@@ -295,7 +293,7 @@ namespace RenneRen
                 Child=new Viewbox{Width=355,Height=75,Child=new Canvas{Width=300,Height=70,Children={scope}}}});
             Line("Signal type",f.Type);Line("Frequency",f.Frequency);Line("Illustrative signal level",f.Level);
             Line("Modulation",f.Modulation);Line("Waveform",f.Waveform);Line("What this stage does",f.Purpose);
-            Line("Oscilloscope / measurement",f.Scope);Line("Learning point",f.Rest.Item1);
+            Line("Oscilloscope / measurement",f.Scope);Line("Learning point",f.Learning);
             stack.Children.Add(new TextBlock{Text="EDUCATIONAL EXAMPLES — NOT LIVE ELECTRICAL MEASUREMENTS",
                 FontSize=9,Foreground=Brushes.DimGray,Margin=new Thickness(0,12,0,0),TextWrapping=TextWrapping.Wrap});
             var tooltipContent = new ScrollViewer {

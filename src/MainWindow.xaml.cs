@@ -148,7 +148,7 @@ public partial class MainWindow:Window{
         Workbench.Children.Add(amplifierCable);
         Workbench.Children.Add(mixerRfWave);Workbench.Children.Add(mixerLoWave);Workbench.Children.Add(ifWave);Workbench.Children.Add(detectorWave);Workbench.Children.Add(audioWave);Workbench.Children.Add(speakerWave);
         // The colour depends on the index; with one element only (95,255,135) is used.
-        for(int i=0;i<amplifierWaves.Length;i++){amplifierWaves[i]=new Polyline{Stroke=new SolidColorBrush(Color.FromRgb((byte)(95+i*38),(byte)255,(byte)(135+i*30))),StrokeThickness=1.8,IsHitTestVisible=false,Visibility=Visibility.Collapsed};Workbench.Children.Add(amplifierWaves[i]);}
+        for(int i=0;i<amplifierWaves.Length;i++){amplifierWaves[i]=new Polyline{Stroke=new SolidColorBrush(Color.FromRgb((byte)(95+i*38),255,(byte)(135+i*30))),StrokeThickness=1.8,IsHitTestVisible=false,Visibility=Visibility.Collapsed};Workbench.Children.Add(amplifierWaves[i]);}
         Workbench.Children.Add(rfLabel);
         for(int i=0;i<rfWaves.Length;i++)
         { rfWaves[i]=new(){Stroke=new SolidColorBrush((new[]{Color.FromRgb(95,225,180),Color.FromRgb(100,200,255),Color.FromRgb(255,200,100),Color.FromRgb(215,145,235)})[i]),StrokeThickness=1.8,IsHitTestVisible=false,Visibility=Visibility.Collapsed};Workbench.Children.Add(rfWaves[i]);}

@@ -10,7 +10,7 @@ var buttons=new StackPanel{Orientation=Orientation.Horizontal,Margin=new Thickne
 var bottom=new StackPanel{Orientation=Orientation.Horizontal,HorizontalAlignment=System.Windows.HorizontalAlignment.Right,Margin=new Thickness(16)};var read=new Button{Content="READ THIS PAGE",Padding=new Thickness(15,8,15,8),Margin=new Thickness(4)};read.Click+=(_,_)=>SpeechController.Speak(this,narration);var back=new Button{Content="RETURN TO WORKBENCH",Padding=new Thickness(15,8,15,8),Margin=new Thickness(4)};back.Click+=(_,_)=>Close();bottom.Children.Add(read);bottom.Children.Add(back);DockPanel.SetDock(bottom,Dock.Bottom);p.Children.Add(bottom);var wrap=new ScrollViewer{VerticalScrollBarVisibility=ScrollBarVisibility.Auto};wrap.Content=pages;p.Children.Add(wrap);
 // Redraws whenever any demo control changes. Closing the window stops speech so narration does not
 // outlive it.
-gain.ValueChanged+=(_,_)=>DrawSignal();input.ValueChanged+=(_,_)=>DrawSignal();bias.Checked+=(_,_)=>DrawSignal();bias.Unchecked+=(_,_)=>DrawSignal();Closed+=((object _,EventArgs _b)=>SpeechController.StopAll());ShowSchematic();}
+gain.ValueChanged+=(_,_)=>DrawSignal();input.ValueChanged+=(_,_)=>DrawSignal();bias.Checked+=(_,_)=>DrawSignal();bias.Unchecked+=(_,_)=>DrawSignal();Closed+=(_,_)=>SpeechController.StopAll();ShowSchematic();}
 /// <summary>
 /// Every page starts here. This stops any speech from the previous page and clears the page. It
 /// re-adds the shared title and explanation blocks and sets the text that READ THIS PAGE speaks.
