@@ -30,10 +30,10 @@ public partial class MainWindow : Window
                 var pos=CurvePoint(from,to,u); var t=CurveTangent(from,to,u);
                 double len=Math.Max(.001,Math.Sqrt(t.X*t.X+t.Y*t.Y));
                 double envelope=Math.Min(1,Math.Min(u,1-u)*12);
-                double env=(i-1.5)*15*envelope;
-                double phase=5*envelope*Math.Sin(2*Math.PI*((i+3)*u-rfPhase*1.6));
-                double off=env+phase;
-                pts.Add(new Point(pos.X-t.Y/len*off, pos.Y+t.X/len*off));
+                double lane=(i-1.5)*15*envelope;
+                double ripple=5*envelope*Math.Sin(2*Math.PI*((i+3)*u-rfPhase*1.6));
+                double offset=lane+ripple;
+                pts.Add(new Point(pos.X-t.Y/len*offset, pos.Y+t.X/len*offset));
             }
             rfWaves[i].Points=pts;
         }

@@ -128,11 +128,11 @@ namespace RenneRen
                     _ => false,
                 };
                 // A missing antenna frequency falls back to 0.75 MHz. lam is the tuner response
-                // and equals 1 when hz matches scopeTunerResonanceMHz. At twice the resonance,
+                // and equals 1 when hz matches TunerResonanceMHz. At twice the resonance,
                 // 12·(2 − 0.5) = 18 and lam = 1/√325 ≈ 0.055, so prf drops from 750 µV to about 42
                 // µV.
                 double hz = (mainWindow.antennaFrequencyMHz ?? .75) * 1e6,
-                    lrc = hz / 1e6 / mainWindow.scopeTunerResonanceMHz,
+                    lrc = hz / 1e6 / mainWindow.TunerResonanceMHz,
                     lam = 1d / Math.Sqrt(1.0 + Math.Pow(12.0 * (lrc - 1d / lrc), 2.0)),
                     prf = 750e-6 * lam,
                     inPeak = sim switch { "ANTENNA" => 1e-3, "RF TUNER" => 1e-3, "RF AMPLIFIER" => prf, "MIXER" => prf * 5d, "LOCAL OSCILLATOR" => 0d, "455 kHz IF" => 5e-4, "AM DETECTOR" => 3e-3, "AUDIO AMPLIFIER" => 7e-4, "SPEAKER" => 8e-3, _ => 0d, },
@@ -419,7 +419,7 @@ namespace RenneRen
         }
         private struct AntennaControls
         {
-            public Canvas Workbench;
+            public Canvas canvas;
             public SolidColorBrush ink;
         }
         private struct CircuitControls
@@ -428,7 +428,7 @@ namespace RenneRen
         }
         private struct AudioNodeControls
         {
-            public Canvas Workbench;
+            public Canvas canvas;
         }
         private struct DiodeDesignControls
         {
@@ -437,7 +437,7 @@ namespace RenneRen
         private struct ReceiverIndividualControls
         {
             public SolidColorBrush ink;
-            public Canvas Workbench;
+            public Canvas canvas;
         }
     }
 }

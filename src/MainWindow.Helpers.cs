@@ -27,12 +27,12 @@ public partial class MainWindow : Window
  /// </summary>
  void Canvas_PreviewMouseLeftButtonDown_ClearPending(object sender,MouseButtonEventArgs e)=>pendingToolboxButton=null;
 
- static void Line(double x1,double y1,double x2,double y2,ref AntennaControls local){var lines=local.Workbench.Children;lines.Add(new Line{X1=x1,Y1=y1,X2=x2,Y2=y2,Stroke=local.ink,StrokeThickness=2});}
- static void Text(string t,double x,double y,int size,ref AntennaControls local){var text=new TextBlock{Text=t,FontSize=size,FontWeight=FontWeights.Medium,Foreground=local.ink,Background=Brushes.Transparent};Canvas.SetLeft(text,x);Canvas.SetTop(text,y);local.Workbench.Children.Add(text);}
+ static void Line(double x1,double y1,double x2,double y2,ref AntennaControls local){var lines=local.canvas.Children;lines.Add(new Line{X1=x1,Y1=y1,X2=x2,Y2=y2,Stroke=local.ink,StrokeThickness=2});}
+ static void Text(string t,double x,double y,int size,ref AntennaControls local){var text=new TextBlock{Text=t,FontSize=size,FontWeight=FontWeights.Medium,Foreground=local.ink,Background=Brushes.Transparent};Canvas.SetLeft(text,x);Canvas.SetTop(text,y);local.canvas.Children.Add(text);}
  /// <summary>
  /// Offsetting by half the 7 px size centres the dot on (x, y).
  /// </summary>
- static void Dot(double x,double y,ref AntennaControls local){var d=new Ellipse{Width=7,Height=7,Fill=local.ink};Canvas.SetLeft(d,x-3.5);Canvas.SetTop(d,y-3.5);local.Workbench.Children.Add(d);}
+ static void Dot(double x,double y,ref AntennaControls local){var d=new Ellipse{Width=7,Height=7,Fill=local.ink};Canvas.SetLeft(d,x-3.5);Canvas.SetTop(d,y-3.5);local.canvas.Children.Add(d);}
  static void Ground(double x,double y,ref AntennaControls local){Line(x,y,x,y+7,ref local);Line(x-12,y+7,x+12,y+7,ref local);Line(x-8,y+11,x+8,y+11,ref local);Line(x-4,y+15,x+4,y+15,ref local);}
  static void Gap(double x,double y,ref AntennaControls local){Line(x-7,y-15,x-7,y+15,ref local);Line(x+7,y-15,x+7,y+15,ref local);}
  /// <summary>
@@ -42,34 +42,34 @@ public partial class MainWindow : Window
  /// <summary>
  /// Four arcs of 16 px span 156 to 220. A radius of 8 makes each arc a half circle.
  /// </summary>
- static void Dipole(double x,double top,ref AntennaControls local){Line(x,top,x,156,ref local);for(int i=0;i<4;i++){var m=new System.Windows.Shapes.Path{Stroke=local.ink,StrokeThickness=2,Data=new PathGeometry(new[]{new PathFigure(new System.Windows.Point(x,156+i*16),new[]{new ArcSegment(new System.Windows.Point(x,172+i*16),new System.Windows.Size(8,8),0,false,System.Windows.Media.SweepDirection.Clockwise,true)},false)})};local.Workbench.Children.Add(m);}Line(x,220,x,241,ref local);}
- static void CommunicationLine(double a,double b,double x,double y,ref CircuitControls local){var lines=local.Canvas.Children;var line=new Line{X1=a,Y1=b,X2=x,Y2=y,Stroke=Brushes.Black,StrokeThickness=2};lines.Add(line);}
- static void CommunicationText(string t,double x,double y,int size,ref CircuitControls local){var text=new TextBlock{Text=t,FontSize=size,Foreground=Brushes.Black,FontWeight=FontWeights.Medium};Canvas.SetLeft(text,x);Canvas.SetTop(text,y);local.Canvas.Children.Add(text);}
+ static void Dipole(double x,double top,ref AntennaControls local){Line(x,top,x,156,ref local);for(int i=0;i<4;i++){var m=new System.Windows.Shapes.Path{Stroke=local.ink,StrokeThickness=2,Data=new PathGeometry(new[]{new PathFigure(new System.Windows.Point(x,156+i*16),new[]{new ArcSegment(new System.Windows.Point(x,172+i*16),new System.Windows.Size(8,8),0,false,System.Windows.Media.SweepDirection.Clockwise,true)},false)})};local.canvas.Children.Add(m);}Line(x,220,x,241,ref local);}
+ static void CircuitLine(double a,double b,double x,double y,ref CircuitControls local){var lines=local.Canvas.Children;var line=new Line{X1=a,Y1=b,X2=x,Y2=y,Stroke=Brushes.Black,StrokeThickness=2};lines.Add(line);}
+ static void CircuitText(string t,double x,double y,int size,ref CircuitControls local){var text=new TextBlock{Text=t,FontSize=size,Foreground=Brushes.Black,FontWeight=FontWeights.Medium};Canvas.SetLeft(text,x);Canvas.SetTop(text,y);local.Canvas.Children.Add(text);}
  /// <summary>
  /// The rectangle is placed through its Margin rather than Canvas.SetLeft/SetTop, so x is its
  /// centre and y its top.
  /// </summary>
- static void Fuse(double x,double y,string label,ref CircuitControls local){var lines=local.Canvas.Children;var r=new Rectangle{Width=14,Height=37,Stroke=Brushes.Black,StrokeThickness=2,Fill=Brushes.White,Margin=new Thickness(x-7,y,0,0)};lines.Add(r);CommunicationText(label,x+12,y+8,11,ref local);}
- static void Cap(double x,double y,string label,ref CircuitControls local){CommunicationLine(x-5,y-11,x-5,y+11,ref local);CommunicationLine(x+5,y-11,x+5,y+11,ref local);CommunicationText(label,x-20,y-28,11,ref local);}
- static void GroundLine(double x,double y,ref CircuitControls local){CommunicationLine(x,y,x,y+7,ref local);CommunicationLine(x-12,y+7,x+12,y+7,ref local);CommunicationLine(x-8,y+12,x+8,y+12,ref local);CommunicationLine(x-4,y+17,x+4,y+17,ref local);}
+ static void Fuse(double x,double y,string label,ref CircuitControls local){var lines=local.Canvas.Children;var r=new Rectangle{Width=14,Height=37,Stroke=Brushes.Black,StrokeThickness=2,Fill=Brushes.White,Margin=new Thickness(x-7,y,0,0)};lines.Add(r);CircuitText(label,x+12,y+8,11,ref local);}
+ static void Cap(double x,double y,string label,ref CircuitControls local){CircuitLine(x-5,y-11,x-5,y+11,ref local);CircuitLine(x+5,y-11,x+5,y+11,ref local);CircuitText(label,x-20,y-28,11,ref local);}
+ static void GroundLine(double x,double y,ref CircuitControls local){CircuitLine(x,y,x,y+7,ref local);CircuitLine(x-12,y+7,x+12,y+7,ref local);CircuitLine(x-8,y+12,x+8,y+12,ref local);CircuitLine(x-4,y+17,x+4,y+17,ref local);}
  /// <summary>
  /// Sizes of 16 and above are drawn bold.
  /// </summary>
- static void Supply(string value,double x,double y,int size,ref AudioNodeControls local){var t=new TextBlock{Text=value,FontSize=size,Foreground=Brushes.Black,FontWeight=size>=16?FontWeights.Bold:FontWeights.Normal};Canvas.SetLeft(t,x);Canvas.SetTop(t,y);local.Workbench.Children.Add(t);}
- static void SymbolLine(double x,double y,double x2,double y2,ref AudioNodeControls local){var line=new Line{X1=x,Y1=y,X2=x2,Y2=y2,Stroke=Brushes.Black,StrokeThickness=2};local.Workbench.Children.Add(line);}
+ static void Supply(string value,double x,double y,int size,ref AudioNodeControls local){var t=new TextBlock{Text=value,FontSize=size,Foreground=Brushes.Black,FontWeight=size>=16?FontWeights.Bold:FontWeights.Normal};Canvas.SetLeft(t,x);Canvas.SetTop(t,y);local.canvas.Children.Add(t);}
+ static void SymbolLine(double x,double y,double x2,double y2,ref AudioNodeControls local){var line=new Line{X1=x,Y1=y,X2=x2,Y2=y2,Stroke=Brushes.Black,StrokeThickness=2};local.canvas.Children.Add(line);}
  static void Battery(double x,double y,ref AudioNodeControls local){SymbolLine(x-12,y-6,x+12,y-6,ref local);SymbolLine(x-12,y+6,x+12,y+6,ref local);}
  /// <summary>
  /// The fixed 540 px width is what lets long rows wrap.
  /// </summary>
  static void Row(string value,double x,double y,int size,bool strong,ref DiodeDesignControls local){var t=new TextBlock{Text=value,FontSize=size,FontWeight=strong?FontWeights.Bold:FontWeights.Normal,Foreground=Brushes.Black,TextWrapping=TextWrapping.Wrap,Width=540};Canvas.SetLeft(t,x);Canvas.SetTop(t,y);local.canvas.Children.Add(t);}
  static void Rule(double x1,double y1,double x2,double y2,ref DiodeDesignControls local){var line=new Line{X1=x1,Y1=y1,X2=x2,Y2=y2,Stroke=Brushes.Black,StrokeThickness=2};local.canvas.Children.Add(line);}
- static void Small(string value,double x,double y,int size,ref ReceiverIndividualControls local){var t=new TextBlock{Text=value,FontSize=size,Foreground=local.ink,FontWeight=size>=16?FontWeights.Bold:FontWeights.Normal};Canvas.SetLeft(t,x);Canvas.SetTop(t,y);local.Workbench.Children.Add(t);}
- static void Connect(double x,double y,double xx,double yy,ref ReceiverIndividualControls local){var l=new Line{X1=x,Y1=y,X2=xx,Y2=yy,Stroke=local.ink,StrokeThickness=1.7};local.Workbench.Children.Add(l);}
- static void Junction(double x,double y,ref ReceiverIndividualControls local){var d=new Ellipse{Width=5,Height=5,Fill=local.ink};Canvas.SetLeft(d,x-2.5);Canvas.SetTop(d,y-2.5);local.Workbench.Children.Add(d);}
- static void Resistor(double x,double y,string id,string value,bool vertical,ref ReceiverIndividualControls local){if(vertical){Connect(x,y-25,x,y-17,ref local);Connect(x,y+17,x,y+25,ref local);var r=new Rectangle{Width=10,Height=34,Stroke=local.ink,StrokeThickness=1.6,Fill=Brushes.White};Canvas.SetLeft(r,x-5);Canvas.SetTop(r,y-17);local.Workbench.Children.Add(r);Small(id+" "+value,x+9,y-10,10,ref local);}else{Connect(x-25,y,x-17,y,ref local);Connect(x+17,y,x+25,y,ref local);var r=new Rectangle{Width=34,Height=10,Stroke=local.ink,StrokeThickness=1.6,Fill=Brushes.White};Canvas.SetLeft(r,x-17);Canvas.SetTop(r,y-5);local.Workbench.Children.Add(r);Small(id+" "+value,x-24,y-23,10,ref local);}}
+ static void Small(string value,double x,double y,int size,ref ReceiverIndividualControls local){var t=new TextBlock{Text=value,FontSize=size,Foreground=local.ink,FontWeight=size>=16?FontWeights.Bold:FontWeights.Normal};Canvas.SetLeft(t,x);Canvas.SetTop(t,y);local.canvas.Children.Add(t);}
+ static void Connect(double x,double y,double xx,double yy,ref ReceiverIndividualControls local){var l=new Line{X1=x,Y1=y,X2=xx,Y2=yy,Stroke=local.ink,StrokeThickness=1.7};local.canvas.Children.Add(l);}
+ static void Junction(double x,double y,ref ReceiverIndividualControls local){var d=new Ellipse{Width=5,Height=5,Fill=local.ink};Canvas.SetLeft(d,x-2.5);Canvas.SetTop(d,y-2.5);local.canvas.Children.Add(d);}
+ static void Resistor(double x,double y,string id,string value,bool vertical,ref ReceiverIndividualControls local){if(vertical){Connect(x,y-25,x,y-17,ref local);Connect(x,y+17,x,y+25,ref local);var r=new Rectangle{Width=10,Height=34,Stroke=local.ink,StrokeThickness=1.6,Fill=Brushes.White};Canvas.SetLeft(r,x-5);Canvas.SetTop(r,y-17);local.canvas.Children.Add(r);Small(id+" "+value,x+9,y-10,10,ref local);}else{Connect(x-25,y,x-17,y,ref local);Connect(x+17,y,x+25,y,ref local);var r=new Rectangle{Width=34,Height=10,Stroke=local.ink,StrokeThickness=1.6,Fill=Brushes.White};Canvas.SetLeft(r,x-17);Canvas.SetTop(r,y-5);local.canvas.Children.Add(r);Small(id+" "+value,x-24,y-23,10,ref local);}}
  static void Cap(double x,double y,string id,string value,bool vertical,ref ReceiverIndividualControls local){if(vertical){Connect(x,y-25,x,y-5,ref local);Connect(x-10,y-5,x+10,y-5,ref local);Connect(x-10,y+5,x+10,y+5,ref local);Connect(x,y+5,x,y+25,ref local);Small(id+" "+value,x+12,y-10,10,ref local);}else{Connect(x-25,y,x-5,y,ref local);Connect(x-5,y-10,x-5,y+10,ref local);Connect(x+5,y-10,x+5,y+10,ref local);Connect(x+5,y,x+25,y,ref local);Small(id+" "+value,x-28,y-25,10,ref local);}}
  static void Gnd(double x,double y,ref ReceiverIndividualControls local){Connect(x,y,x,y+10,ref local);Connect(x-12,y+10,x+12,y+10,ref local);Connect(x-8,y+14,x+8,y+14,ref local);Connect(x-4,y+18,x+4,y+18,ref local);}
- static void Component(double x,double y,string id,string value,ref ReceiverIndividualControls local){Connect(x-28,y,x-12,y,ref local);Connect(x+12,y,x+28,y,ref local);var p=new Polygon();p.Points=new PointCollection{new(x-12,y-12),new(x-12,y+12),new(x+8,y)};p.Stroke=local.ink;p.Fill=Brushes.White;p.StrokeThickness=1.7;local.Workbench.Children.Add(p);Connect(x+10,y-13,x+10,y+13,ref local);Small(id+" "+value,x-24,y-30,10,ref local);}
+ static void Component(double x,double y,string id,string value,ref ReceiverIndividualControls local){Connect(x-28,y,x-12,y,ref local);Connect(x+12,y,x+28,y,ref local);var p=new Polygon();p.Points=new PointCollection{new(x-12,y-12),new(x-12,y+12),new(x+8,y)};p.Stroke=local.ink;p.Fill=Brushes.White;p.StrokeThickness=1.7;local.canvas.Children.Add(p);Connect(x+10,y-13,x+10,y+13,ref local);Small(id+" "+value,x-24,y-30,10,ref local);}
 
  static void AddDialogHeading(StackPanel root,string t)
  {

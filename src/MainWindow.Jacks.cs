@@ -73,18 +73,18 @@ namespace RenneRen
             }
             void L(double x1,double y1,double x2,double y2)
             {
-                PElement(new Line{X1=x1,Y1=y1,X2=x2,Y2=y2,Stroke=ink,StrokeThickness=3});
+                Add(new Line{X1=x1,Y1=y1,X2=x2,Y2=y2,Stroke=ink,StrokeThickness=3});
             }
             void Node(double x,double y)
             {
                 var n=new Ellipse{Width=10,Height=10,Fill=ink};
-                Canvas.SetLeft(n,x-5);Canvas.SetTop(n,y-5);PElement(n);
+                Canvas.SetLeft(n,x-5);Canvas.SetTop(n,y-5);Add(n);
             }
             void Ground(double x,double y)
             {
                 L(x,y,x,y+20);L(x-22,y+20,x+22,y+20);
-                PElement(new Line{X1=x-14,Y1=y+28,X2=x+14,Y2=y+28,Stroke=ink,StrokeThickness=2});
-                PElement(new Line{X1=x-6,Y1=y+36,X2=x+6,Y2=y+36,Stroke=ink,StrokeThickness=2});
+                Add(new Line{X1=x-14,Y1=y+28,X2=x+14,Y2=y+28,Stroke=ink,StrokeThickness=2});
+                Add(new Line{X1=x-6,Y1=y+36,X2=x+6,Y2=y+36,Stroke=ink,StrokeThickness=2});
             }
             void Coil(double x,double y)
             {
@@ -96,9 +96,9 @@ namespace RenneRen
                         new Size(5.15,16),0,false,
                         i%2==0?SweepDirection.Clockwise:SweepDirection.Counterclockwise,true));
                 p.Data=new PathGeometry{Figures={fig}};
-                PElement(p);
+                Add(p);
             }
-            void PElement(UIElement e){c.Children.Add(e);}
+            void Add(UIElement e){c.Children.Add(e);}
         }
         void AttachAntennaInputPopup(FrameworkElement target)
         {
@@ -281,11 +281,11 @@ namespace RenneRen
                     strength=0.55 + 0.40 * Math.Sin(x * Math.PI * 2 * 2.0);
                 // Audio-side stages draw 3 cycles across the width and every other stage draws 24,
                 // so the audio traces look visibly slower than the RF and IF traces.
-                double cpc=(stage=="AM DETECTOR"||stage=="AUDIO AMPLIFIER"||stage=="SPEAKER"?3:24);
+                double cycles=(stage=="AM DETECTOR"||stage=="AUDIO AMPLIFIER"||stage=="SPEAKER"?3:24);
                 // The strength envelope runs 0.15–0.95 over two cycles, so y stays within 34±25.65
                 // (8.35–59.65); the local oscillator at 1.0 reaches 7–61, still inside the 70-high
                 // canvas.
-                double y = 34 - 27 * strength * Math.Sin(2 * Math.PI * cpc * x);
+                double y = 34 - 27 * strength * Math.Sin(2 * Math.PI * cycles * x);
                 points.Add(new Point(i,y));}
             scope.Points=points;
             stack.Children.Add(new Border{
@@ -342,12 +342,12 @@ namespace RenneRen
             ?selectedBoard.Width/s.Width:1;
         void SetSelectedZoom(double scale)
         {
-            var b=selectedBoard; if(b==null||!originalBoardSizes.TryGetValue(b,out var base0))return;
+            var b=selectedBoard; if(b==null||!originalBoardSizes.TryGetValue(b,out var baseSize))return;
             // The scale is always clamped to 30–150%, so repeated zoom clicks stop at either end.
             scale=Math.Max(.3,Math.Min(1.5,scale));
             // The centre is taken before resizing so the board zooms about its own middle.
             double centerX=Canvas.GetLeft(b)+b.Width/2, centerY=Canvas.GetTop(b)+b.Height/2;
-            b.Width=base0.Width*scale;b.Height=base0.Height*scale;
+            b.Width=baseSize.Width*scale;b.Height=baseSize.Height*scale;
             // Left and top are floored at 0 so a board near the edge is pushed into the canvas
             // instead of off it, which shifts its centre.
             Canvas.SetLeft(b,Math.Max(0,centerX-b.Width/2));Canvas.SetTop(b,Math.Max(0,centerY-b.Height/2));

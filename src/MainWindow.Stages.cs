@@ -19,8 +19,8 @@ public partial class MainWindow
     /// <summary>
     /// Resonance of L1 = 250 µH with C1; 180 pF gives about 0.750 MHz.
     /// </summary>
-    double scopeTunerResonanceMHz => 1 / (2 * Math.PI * Math.Sqrt(250e-6 * rfTunerC1Pf * 1e-12)) / 1e6;
-    double NominalFrequencyKhz => scopeTunerResonanceMHz * 1000;
+    double TunerResonanceMHz => 1 / (2 * Math.PI * Math.Sqrt(250e-6 * rfTunerC1Pf * 1e-12)) / 1e6;
+    double NominalFrequencyKhz => TunerResonanceMHz * 1000;
 
     /// <summary>
     /// The knob turns by dragging: 100 kHz per turn within 0.530–1.700 MHz. SAVE makes the knob's
@@ -117,7 +117,7 @@ public partial class MainWindow
         var root = new StackPanel { Margin = new Thickness(20) };
         AddDialogHeading(root, "RF TUNER — TEST I/P–O/P");
         root.Children.Add(new TextBlock { Text = "Tuner frequency (MHz)", Foreground = Brushes.WhiteSmoke, Margin = new Thickness(0, 0, 0, 4) });
-        var tune = new TextBox { Text = scopeTunerResonanceMHz.ToString("0.000", CultureInfo.InvariantCulture), Width = 140, HorizontalAlignment = HorizontalAlignment.Left };
+        var tune = new TextBox { Text = TunerResonanceMHz.ToString("0.000", CultureInfo.InvariantCulture), Width = 140, HorizontalAlignment = HorizontalAlignment.Left };
         root.Children.Add(tune);
         var output = new TextBlock { Margin = new Thickness(0, 14, 0, 0), FontSize = 14, TextWrapping = TextWrapping.Wrap };
         var measure = new Button { Content = "MEASURE I/P–O/P", Padding = new Thickness(10), Width = 185, HorizontalAlignment = HorizontalAlignment.Left, Margin = new Thickness(0, 12, 0, 0) };

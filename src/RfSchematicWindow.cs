@@ -10,7 +10,7 @@ namespace RenneRen;
 /// </summary>
 static class RfVisual
 {
-    public static readonly Brush Gold  = Brushes.Wheat;
+    public static readonly Brush Wheat = Brushes.Wheat;
     public static readonly Brush Trace = new SolidColorBrush(Color.FromRgb(0x69,0xE1,0xA8));
 
     /// <summary>
@@ -39,14 +39,14 @@ static class RfVisual
     }
 
     /// <summary>
-    /// With no brush given, text falls back to Gold.
+    /// With no brush given, text falls back to Wheat.
     /// </summary>
     public static void Label(Canvas c, string text, double x, double y,
         int size = 15, Brush? brush = null)
     {
         var tb = new TextBlock
         {
-            Text=text, FontSize=size, Foreground=brush ?? Gold, FontWeight=FontWeights.SemiBold
+            Text=text, FontSize=size, Foreground=brush ?? Wheat, FontWeight=FontWeights.SemiBold
         };
         Canvas.SetLeft(tb, x); Canvas.SetTop(tb, y);
         c.Children.Add(tb);
