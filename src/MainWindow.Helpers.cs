@@ -27,7 +27,7 @@ public partial class MainWindow : Window
  /// </summary>
  void Canvas_PreviewMouseLeftButtonDown_ClearPending(object sender,MouseButtonEventArgs e)=>pendingToolboxButton=null;
 
- static void Line(double x1,double y1,double x2,double y2,ref AntennaControls local){var lines=local.canvas.Children;lines.Add(new Line{X1=x1,Y1=y1,X2=x2,Y2=y2,Stroke=local.ink,StrokeThickness=2});}
+ static void Line(double x1,double y1,double x2,double y2,ref AntennaControls local){local.canvas.Children.Add(new Line{X1=x1,Y1=y1,X2=x2,Y2=y2,Stroke=local.ink,StrokeThickness=2});}
  static void Text(string t,double x,double y,int size,ref AntennaControls local){var text=new TextBlock{Text=t,FontSize=size,FontWeight=FontWeights.Medium,Foreground=local.ink,Background=Brushes.Transparent};Canvas.SetLeft(text,x);Canvas.SetTop(text,y);local.canvas.Children.Add(text);}
  /// <summary>
  /// Offsetting by half the 7 px size centres the dot on (x, y).
@@ -43,13 +43,13 @@ public partial class MainWindow : Window
  /// Four arcs of 16 px span 156 to 220. A radius of 8 makes each arc a half circle.
  /// </summary>
  static void Dipole(double x,double top,ref AntennaControls local){Line(x,top,x,156,ref local);for(int i=0;i<4;i++){var m=new System.Windows.Shapes.Path{Stroke=local.ink,StrokeThickness=2,Data=new PathGeometry(new[]{new PathFigure(new System.Windows.Point(x,156+i*16),new[]{new ArcSegment(new System.Windows.Point(x,172+i*16),new System.Windows.Size(8,8),0,false,System.Windows.Media.SweepDirection.Clockwise,true)},false)})};local.canvas.Children.Add(m);}Line(x,220,x,241,ref local);}
- static void CircuitLine(double a,double b,double x,double y,ref CircuitControls local){var lines=local.Canvas.Children;var line=new Line{X1=a,Y1=b,X2=x,Y2=y,Stroke=Brushes.Black,StrokeThickness=2};lines.Add(line);}
+ static void CircuitLine(double a,double b,double x,double y,ref CircuitControls local){local.Canvas.Children.Add(new Line{X1=a,Y1=b,X2=x,Y2=y,Stroke=Brushes.Black,StrokeThickness=2});}
  static void CircuitText(string t,double x,double y,int size,ref CircuitControls local){var text=new TextBlock{Text=t,FontSize=size,Foreground=Brushes.Black,FontWeight=FontWeights.Medium};Canvas.SetLeft(text,x);Canvas.SetTop(text,y);local.Canvas.Children.Add(text);}
  /// <summary>
  /// The rectangle is placed through its Margin rather than Canvas.SetLeft/SetTop, so x is its
  /// centre and y its top.
  /// </summary>
- static void Fuse(double x,double y,string label,ref CircuitControls local){var lines=local.Canvas.Children;var r=new Rectangle{Width=14,Height=37,Stroke=Brushes.Black,StrokeThickness=2,Fill=Brushes.White,Margin=new Thickness(x-7,y,0,0)};lines.Add(r);CircuitText(label,x+12,y+8,11,ref local);}
+ static void Fuse(double x,double y,string label,ref CircuitControls local){local.Canvas.Children.Add(new Rectangle{Width=14,Height=37,Stroke=Brushes.Black,StrokeThickness=2,Fill=Brushes.White,Margin=new Thickness(x-7,y,0,0)});CircuitText(label,x+12,y+8,11,ref local);}
  static void Cap(double x,double y,string label,ref CircuitControls local){CircuitLine(x-5,y-11,x-5,y+11,ref local);CircuitLine(x+5,y-11,x+5,y+11,ref local);CircuitText(label,x-20,y-28,11,ref local);}
  static void GroundLine(double x,double y,ref CircuitControls local){CircuitLine(x,y,x,y+7,ref local);CircuitLine(x-12,y+7,x+12,y+7,ref local);CircuitLine(x-8,y+12,x+8,y+12,ref local);CircuitLine(x-4,y+17,x+4,y+17,ref local);}
  /// <summary>
