@@ -66,7 +66,7 @@ namespace RenneRen
             public Polyline trace;
             public TextBlock label;
             public Slider cycles;
-            public Slider mod;
+            public Slider modulation;
             public TextBlock heading;
             public Polyline outTrace;
             public System.Windows.Threading.DispatcherTimer refreshTimer;
@@ -149,7 +149,7 @@ namespace RenneRen
                 // does not rescale the span. For example, 5 cycles at 455 kHz gives a span of
                 // about 10.99 µs.
                 if (!timebaseReferenceHz.HasValue) timebaseReferenceHz = inHz;
-                double span = cycles.Value / timebaseReferenceHz.Value, depth = mod.Value / 100d;
+                double span = cycles.Value / timebaseReferenceHz.Value, depth = modulation.Value / 100d;
                 heading.Text = sim + " — IN / OUT" + (wired ? "" : "  • NO SIGNAL");
                 trace.Points.Clear(); outTrace.Points.Clear();
                 for (int i = 0; i <= 420; i++)

@@ -31,12 +31,12 @@ public partial class MainWindow
         scope.root.Children.Add(scope.label);
         scope.cycles = new Slider { Minimum = 1, Maximum = 20, Value = 5, Width = 420 };
         scope.cycles.ValueChanged += scope.Cycles_ValueChanged;
-        scope.mod = new Slider { Minimum = 0, Maximum = 100, Value = 30, Width = 420 };
-        scope.mod.ValueChanged += scope.Modulation_ValueChanged;
+        scope.modulation = new Slider { Minimum = 0, Maximum = 100, Value = 30, Width = 420 };
+        scope.modulation.ValueChanged += scope.Modulation_ValueChanged;
         scope.root.Children.Add(new TextBlock { Text = "TIMEBASE (cycles on screen)", Foreground = Brushes.WhiteSmoke });
         scope.root.Children.Add(scope.cycles);
         scope.root.Children.Add(new TextBlock { Text = "AM DEPTH (%)", Foreground = Brushes.WhiteSmoke });
-        scope.root.Children.Add(scope.mod);
+        scope.root.Children.Add(scope.modulation);
         var on = new Button { Content = "HOVER HELP ON", Padding = new Thickness(10, 4, 10, 4), Margin = new Thickness(0, 8, 8, 0) };
         on.Click += scope.HoverHelpOn_Click;
         var off = new Button { Content = "HOVER HELP OFF", Padding = new Thickness(10, 4, 10, 4), Margin = new Thickness(0, 8, 0, 0) };
